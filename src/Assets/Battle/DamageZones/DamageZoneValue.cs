@@ -1,0 +1,20 @@
+using System;
+using BeastBreaker.UI;
+using Vo;
+
+namespace BeastBreaker.DamageZones
+{
+    [Serializable]
+    public class DamageZoneValue
+    {
+        public DamageZoneDefinition def;
+        public Resources.Resource magnitude = new Resources.Resource(0, -1);
+        public int startingMagnitude;
+        
+        public string GetDescriptionString()
+        {
+            var str = VoHelp.ColorToHex(VisualSettings.I.varNegativeColor);
+            return def.description.Replace("[magnitude]", $"<color=#{str}>{magnitude.amount}</color>");
+        }
+    }
+}

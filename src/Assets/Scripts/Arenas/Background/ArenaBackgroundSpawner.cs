@@ -1,0 +1,14 @@
+namespace BeastBreaker.Arenas.Background;
+
+using UnityEngine;
+using Vo;
+
+public class ArenaBackgroundSpawner : MonoBehaviour
+{
+    public ArenaBackground[] backgrounds;
+
+    private void Awake()
+    {
+        Instantiate(backgrounds.PickRandomFromArray(), transform);
+    }
+}

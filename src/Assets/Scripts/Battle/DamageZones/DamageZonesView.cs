@@ -1,0 +1,7 @@
+namespace BeastBreaker.DamageZones
+{
+    public class DamageZonesView : Vo.VoBehaviour
+    {
+        [RequireReference] public PrefabPool viewPool;
+    }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace BeastBreaker.UI {
+
+  public class TurnUI : MonoBehaviour {
+  }
+
+}

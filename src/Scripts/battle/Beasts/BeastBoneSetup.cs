@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace BeastBreaker.Beasts
+{
+    public class BeastBoneSetup : MonoBehaviour
+    {
+    }
+}

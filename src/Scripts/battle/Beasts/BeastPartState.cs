@@ -1,0 +1,9 @@
+using Rewired;
+using UnityEngine;
+
+namespace BeastBreaker.Beasts
+{
+    public class BeastPartState
+    {
+    }
+}

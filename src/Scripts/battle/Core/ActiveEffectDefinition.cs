@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace BeastBreaker
+{
+    public abstract class ActiveEffectDefinition : ScriptableObject
+    {
+    }
+}

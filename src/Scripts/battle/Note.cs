@@ -1,0 +1,7 @@
+using UnityEngine;
+
+namespace BeastBreaker
+{
+    public class Note : MonoBehaviour
+    {}
+}
