@@ -157,7 +157,7 @@ namespace BeastBreaker.UI {
         return;
       }
 
-      Player input = ReInput.players.GetPlayer(0);
+      Rewired.Player input = ReInput.players.GetPlayer(0);
 
       if (axis == Axis.Grid) {
         if (buttons.Count != gridMap.Count) {

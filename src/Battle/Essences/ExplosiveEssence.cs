@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
+using UnityAsync;
 using UnityEngine;
 using BeastBreaker.Records;
 using BeastBreaker.Player.Ability;

@@ -38,7 +38,7 @@ namespace BeastBreaker.Battle.Essences
 
         private async Task<bool> OnPartTryRegrow()
         {
-            await tile.FlashPoison();
+            await tile.FlashPoison(0.5f);
 
             if (beastPart is not BeastCore)
             {

@@ -17,15 +17,6 @@ using Rewired;
 
 namespace BeastBreaker
 {
-    public enum LogFilter
-    {
-        None = 0,
-        Game = 1 << 0,
-        Navigation = 1 << 1,
-
-        All = Game | Navigation,
-    }
-
     public class GameManager : VoSingleton<GameManager>
     {
         public const int BEAST_LAYER = 10;

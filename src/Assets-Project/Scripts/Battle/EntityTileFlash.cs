@@ -32,13 +32,13 @@ namespace BeastBreaker.Rendering {
     }
 
     void OnDamaged(DamageRecord damage) {
-      tile.Flash(Color.white, .2f, fadeUp: 1f);
+      tile.Flash(Color.white, .2f, endAlpha: 1f);
     }
 
     void OnDie(DeathRecord death) {
       tile.DisableCollision();
 
-      tile.Flash(Color.white.Alpha(.35f), .2f, fadeUp: 1f);
+      tile.Flash(Color.white.Alpha(.35f), .2f, endAlpha: 1f);
       StartCoroutine(DieCo());
     }
 

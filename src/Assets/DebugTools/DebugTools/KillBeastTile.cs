@@ -25,7 +25,7 @@ namespace BeastBreaker.DebugTools.Tools
                     var beastPart = result.GetComponent<BeastPart>();
                     if (beastPart != null)
                     {
-                        beastPart.entity.Die(null);
+                        beastPart.entity.Die(null, false);
                     }
                 }
             }

@@ -16,10 +16,10 @@ namespace BeastBreaker.DebugTools.Tools
             BeastConditionType[] choices = new[]
             {
                 BeastConditionType.Anger,
-                BeastConditionType.Distress,
-                BeastConditionType.Fury,
-                BeastConditionType.Rage,
-                BeastConditionType.Weak,
+                BeastConditionType.Scar,
+                BeastConditionType.Slow,
+                BeastConditionType.Stun,
+                BeastConditionType.Weakness,
             };
             viewController.ShowChoicePopup(choices.Select(x => x.ToString()).ToArray()).Then(choice =>
             {

@@ -26,7 +26,7 @@ namespace BeastBreaker.Beasts
             ExecuteOnChildComponents(this, (Entity entity) =>
             {
                 entity.Die(record.attackingEntity, 
-                    diedFromTouch: record.diedFromTouch, false, false);
+                    fromTouch: record.diedFromTouch, false, false);
 
                 if (entity.TryGetComponent(out BeastScale scale))
                 {

@@ -33,7 +33,7 @@ namespace BeastBreaker
 
         private void Reset()
         {
-            gameObject.layer = (int)GameLayer.Projectiles;
+            gameObject.layer = (int)GameLayer.AvatarAttack;
         }
 
         public void OnEnable()

@@ -5,7 +5,7 @@ using Vo;
 
 namespace BeastBreaker
 {
-    [RequireComponent(typeof(UnityEngine.Avatar))]
+    [RequireComponent(typeof(Player.Avatar))]
     public class CardManager : MonoBehaviour
     {
         

@@ -46,7 +46,7 @@ namespace BeastBreaker
 
         public bool isInvulnerable { get; set; }
         public bool isBeastComponent => isBeastScale || isBeastCore || isBeastBarrier;
-        public bool isBeastScale => gameObject.layer == (int)GameLayer.BeastScales;
+        public bool isBeastScale => gameObject.layer == (int)GameLayer.BeastScale;
         public bool isBeastBreakable => gameObject.layer == (int)GameLayer.BeastBreakable;
         public bool isBeastCore => gameObject.layer == (int)GameLayer.BeastCore;
         public bool isBeastBarrier => gameObject.layer == (int)GameLayer.BeastBarrier;

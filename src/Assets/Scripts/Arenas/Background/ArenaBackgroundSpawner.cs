@@ -9,6 +9,6 @@ public class ArenaBackgroundSpawner : MonoBehaviour
 
     private void Awake()
     {
-        Instantiate(backgrounds.PickRandomFromArray(), transform);
+        Instantiate(backgrounds.PickRandom(), transform);
     }
 }

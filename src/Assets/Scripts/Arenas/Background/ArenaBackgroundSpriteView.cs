@@ -9,8 +9,14 @@ public class ArenaBackgroundSpriteView : MonoBehaviour
     public bool play = false;
     public float scrollRate = 4000;
     public float resetMargin = 4000;
+    [SerializeField] private SpriteRenderer spriteRenderer;
 
     private float resetY;
+
+    public void Initialize(ArenaBackgroundBrushDefinition definition)
+    {
+        spriteRenderer.sprite = definition.sprites[Random.Range(0, definition.sprites.Length)];
+    }
 
     private void OnEnable()
     {

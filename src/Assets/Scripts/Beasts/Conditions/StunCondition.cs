@@ -5,7 +5,7 @@ using UnityEngine;
 
 public class StunCondition : BeastCondition
 {
-    public override BeastConditionType conditionType => BeastConditionType.Stunned;
+    public override BeastConditionType conditionType => BeastConditionType.Stun;
 
     protected override void StartEvents()
     {

@@ -6,7 +6,7 @@ using UnityEngine;
 
 public class WeakCondition : BeastCondition
 {
-    public override BeastConditionType conditionType => BeastConditionType.Weak;
+    public override BeastConditionType conditionType => BeastConditionType.Weakness;
 
     protected override void StartEvents()
     {

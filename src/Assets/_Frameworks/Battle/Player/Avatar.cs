@@ -170,7 +170,7 @@ namespace BeastBreaker.Player
             if (ability != null && ability == readiedAbility)
             {
                 readiedAbility = null;
-                await onAbilityUnready.Invoke(null);
+                await onAbilityUnready.Invoke(ability);
                 ability.StopListeners();
                 RemoveAbilityCollision(ability);
             }

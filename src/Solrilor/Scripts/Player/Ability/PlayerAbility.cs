@@ -124,8 +124,8 @@ namespace BeastBreaker.Player.Ability
                     break;
             }
 
-            var angleBetween = CalculateAngleBetween(count);
-            var minAngle = CalculateMinAngle(count, angleBetween);
+            var angleBetween = CalculateAngleBetween(projectileData, count);
+            var minAngle = CalculateMinAngle(projectileData, count, angleBetween);
 
             for (int i = 0; i < count; i++)
             {
@@ -195,7 +195,7 @@ namespace BeastBreaker.Player.Ability
             projectile.onImpact -= OnProjectileImpact;
         }
 
-        float CalculateAngleBetween(int projectileCount)
+        float CalculateAngleBetween(PlayerAbilityProjectile projectileData, int projectileCount)
         {
             switch (projectileData.angleShape)
             {
@@ -207,7 +207,7 @@ namespace BeastBreaker.Player.Ability
             return 0.0f;
         }
 
-        float CalculateMinAngle(int projectileCount, float angleBetween)
+        float CalculateMinAngle(PlayerAbilityProjectile projectileData, int projectileCount, float angleBetween)
         {
             switch (projectileData.angleShape)
             {

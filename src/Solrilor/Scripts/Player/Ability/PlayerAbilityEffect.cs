@@ -38,7 +38,7 @@ namespace BeastBreaker.Player.Ability
 
         public bool CheckConditions(CheckConditionData conditionData)
         {
-            bool didMeetConditions = true;
+            bool didMeetConditions = conditionMode == ConditionMode.All || conditions.Length == 0;
             for (int i = 0; i < conditions.Length; i++)
             {
                 var condition = conditions[i];
@@ -55,6 +55,7 @@ namespace BeastBreaker.Player.Ability
                 {
                     if (conditionMode == ConditionMode.Any)
                     {
+                        didMeetConditions = true;
                         break;
                     }
                 }
@@ -66,6 +67,12 @@ namespace BeastBreaker.Player.Ability
         protected async Task DealDamage(int damage, Projectile projectile, ImpactRecord impact, Entity entity)
         {
             await entity.Damage(damage, projectile.entity, impact);
+            if (impact == null)
+            {
+                // An AoE hit has no impact: the effects on dealt damage read the hit entity from this one
+                impact = new ImpactRecord(projectile, entity.transform.position, projectile.moveDir, projectile.moveDir, Vector2.zero, 1, false, false);
+                impact.AddEntity(entity);
+            }
             await ability.OnDealtDamage(damage, projectile, impact);
         }
 

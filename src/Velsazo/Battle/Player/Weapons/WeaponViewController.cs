@@ -10,6 +10,7 @@ using UnityAsync;
 using Rewired;
 using UnityEngine;
 using UnityEngine.AddressableAssets;
+using Vo;
 using UnityEngine.Assertions;
 using UnityEngine.UI;
 using Velsazo;
@@ -238,7 +239,7 @@ namespace BeastBreaker.Player.Weapons
         {
             PayForAbility(selectedAbility);
             await avatar.StartAbility();
-            await avatar.ResolveShoot(instantPercent: 1);
+            await avatar.ResolveShoot(timeFactor: 1);
             await avatar.EndAbility();
             OnAbilityEnd(selectedAbility);
         }

@@ -6,7 +6,7 @@ namespace BeastBreaker.Player.Ability.Conditions
     public class ProjectileTag : PlayerAbilityEffectCondition
     {
         [GameObjectTag]
-        public string tag;
+        public new string tag;
 
         public override bool CheckCondition(CheckConditionData conditionData)
         {

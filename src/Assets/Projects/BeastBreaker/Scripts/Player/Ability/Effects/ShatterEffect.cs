@@ -8,6 +8,7 @@ using BeastBreaker.Player.StatusEffects;
 using BeastBreaker.Records;
 using UnityAsync;
 using UnityEngine;
+using Vo;
 
 namespace BeastBreaker.Player.Ability.Effects
 {
