@@ -1,4 +1,3 @@
-using BeastBreaker.Encounter.BeastTypes;
 
 namespace BeastBreaker.Records
 {

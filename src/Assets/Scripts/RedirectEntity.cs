@@ -1,6 +1,5 @@
 using BeastBreaker.Beasts;
 using BeastBreaker.Beasts.Parts;
-using BeastBreaker.Graphics;
 using BeastBreaker.Records;
 using BeastBreaker.Resources;
 using System.Threading.Tasks;

@@ -3,8 +3,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using Vo;
-using VoBuilder;
-using VoEssentialsUnity;
 
 namespace BeastBreaker.Beasts.ScalePattern
 {

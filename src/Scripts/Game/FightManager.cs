@@ -13,7 +13,6 @@ using System.Threading.Tasks;
 using UnityAsync;
 using UnityEngine;
 using Vo;
-using Vo.PropertyTransforms;
 using Avatar = BeastBreaker.Player.Avatar;
 
 namespace BeastBreaker

@@ -12,7 +12,6 @@ using System.Text;
 using UnityAsync;
 using UnityEngine;
 using Vo;
-using Vo.PropertyTransforms;
 using Rewired;
 
 namespace BeastBreaker

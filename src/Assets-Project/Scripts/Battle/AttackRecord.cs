@@ -1,4 +1,3 @@
-using BeastBreaker.Beasts.Classes;
 using BeastBreaker.Resources;
 
 namespace BeastBreaker.Records {

@@ -1,4 +1,3 @@
-using BeastBreaker.Beasts.Classes;
 
 namespace BeastBreaker.Records {
 

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using BeastBreaker.Beasts;
-using ScriptableValue;
 using UnityEngine;
 
 namespace BeastBreaker.DamageZones

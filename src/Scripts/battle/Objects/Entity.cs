@@ -1,6 +1,5 @@
 using BeastBreaker.Records;
 using BeastBreaker.Resources;
-using HexCS;
 using System;
 using System.Collections.Generic;
 using System.Linq;

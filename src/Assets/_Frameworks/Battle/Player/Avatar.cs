@@ -1,7 +1,5 @@
 using BeastBreaker.Battle.Consumables;
-using BeastBreaker.Battle.Effects;
 using BeastBreaker.Battle.Essences;
-using BeastBreaker.Encounters;
 using BeastBreaker.Pickups;
 using BeastBreaker.Player.Ability;
 using BeastBreaker.Player.StatusEffects;

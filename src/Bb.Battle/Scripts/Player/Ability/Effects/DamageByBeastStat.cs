@@ -1,5 +1,4 @@
 using BeastBreaker.Beasts;
-using BeastBreaker.Meta.Cards;
 using BeastBreaker.Player.Ability.Events;
 using BeastBreaker.Records;
 using BeastBreaker.Shared;

@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using Vo;
-using Vo.Animation;
 
 namespace BeastBreaker.Player.Ability.Effects
 {

@@ -1,0 +1,11 @@
+namespace BeastBreaker.Beasts.Conditions
+{
+    public enum BeastConditionType
+    {
+        Anger,
+        Scar,
+        Slow,
+        Stun,
+        Weakness,
+    }
+}

@@ -1,0 +1,9 @@
+namespace BeastBreaker.Data
+{
+    public enum EssenceType
+    {
+        Acid,
+        Explosive,
+        Poison
+    }
+}

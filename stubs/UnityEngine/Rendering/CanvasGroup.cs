@@ -1,0 +1,22 @@
+// Stand-in for UnityEngine.CanvasGroup (Unity engine, not available here): alpha and interactable for a UI subtree;
+// the UI stand-ins read interactable.
+namespace UnityEngine
+{
+    public sealed class CanvasGroup : Behaviour
+    {
+        [SerializeField] private float m_Alpha = 1f;
+        [SerializeField] private bool m_Interactable = true;
+
+        public float alpha
+        {
+            get => m_Alpha;
+            set => m_Alpha = Mathf.Clamp01(value);
+        }
+
+        public bool interactable
+        {
+            get => m_Interactable;
+            set => m_Interactable = value;
+        }
+    }
+}
