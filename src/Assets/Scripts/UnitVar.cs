@@ -1,4 +1,3 @@
-using BeastBreaker.UI;
 
 namespace BeastBreaker {
 	public struct Variable {

@@ -1,6 +1,5 @@
 using System.Threading.Tasks;
 using UnityEngine;
-using BeastBreaker.Records;
 using BeastBreaker.Beasts.Parts;
 
 namespace BeastBreaker.Battle.Essences

@@ -1,6 +1,5 @@
 using UnityEngine;
 using BeastBreaker.Beasts.Parts;
-using BeastBreaker.Records;
 using BeastBreaker.Beasts.Tiles;
 using BeastBreaker.Shared;
 

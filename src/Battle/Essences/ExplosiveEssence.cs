@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Threading.Tasks;
 using UnityAsync;
 using UnityEngine;
-using BeastBreaker.Records;
 using BeastBreaker.Player.Ability;
 
 namespace BeastBreaker.Battle.Essences

@@ -1,7 +1,6 @@
 using System.Threading.Tasks;
 using UnityEngine;
 using BeastBreaker.Beasts.Parts;
-using BeastBreaker.Records;
 using BeastBreaker.Shared;
 using BeastBreaker.Beasts.Tiles;
 using System;

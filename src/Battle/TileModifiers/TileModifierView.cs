@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using BeastBreaker.Beasts.Parts;
 using BeastBreaker.Records;
 using UnityEngine.EventSystems;
 

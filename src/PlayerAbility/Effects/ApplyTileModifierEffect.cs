@@ -1,5 +1,4 @@
 using System.Threading.Tasks;
-using BeastBreaker.Battle;
 using UnityEngine;
 using System.Collections.Generic;
 using BeastBreaker.Battle.TileModifiers;

@@ -1,4 +1,3 @@
-using BeastBreaker.Battle;
 using BeastBreaker.Records;
 using System.Threading.Tasks;
 using UnityEngine;

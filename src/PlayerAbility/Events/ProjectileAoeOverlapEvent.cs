@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Threading.Tasks;
-using BeastBreaker.Battle;
 using BeastBreaker.Records;
 using UnityEngine;
 

@@ -1,4 +1,3 @@
-using BeastBreaker.Battle;
 using System;
 using UnityEngine;
 

@@ -1,4 +1,3 @@
-using BeastBreaker.Arenas;
 using BeastBreaker.Battle;
 using BeastBreaker.Beasts;
 using BeastBreaker.Beasts.Parts;

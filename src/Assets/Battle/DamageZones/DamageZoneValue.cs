@@ -1,5 +1,4 @@
 using System;
-using BeastBreaker.UI;
 using Vo;
 
 namespace BeastBreaker.DamageZones

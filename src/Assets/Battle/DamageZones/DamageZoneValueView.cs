@@ -1,4 +1,3 @@
-using BeastBreaker.UI;
 using Vo;
 using UnityEngine;
 using UnityEngine.EventSystems;

@@ -1,4 +1,3 @@
-using BeastBreaker.Player.Weapons;
 using BeastBreaker.Data;
 using TMPro;
 using UnityEngine;

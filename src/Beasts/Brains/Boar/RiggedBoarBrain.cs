@@ -1,7 +1,6 @@
 using System.Threading.Tasks;
 using BeastBreaker;
 using BeastBreaker.Arenas;
-using BeastBreaker.Beasts.ScalePattern;
 using BeastBreaker.Beasts.Tiles;
 using UnityEngine;
 

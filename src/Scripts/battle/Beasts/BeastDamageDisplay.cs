@@ -1,4 +1,3 @@
-using BeastBreaker.Player;
 using Rewired;
 using UnityEngine;
 using Time = UnityEngine.Time;

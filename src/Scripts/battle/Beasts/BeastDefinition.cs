@@ -1,6 +1,5 @@
 using UnityAsync;
 using UnityEngine;
-using BeastBreaker.Beasts.Conditions;
 using UnityEngine.Serialization;
 
 namespace BeastBreaker.Beasts

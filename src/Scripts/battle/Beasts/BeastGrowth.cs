@@ -1,5 +1,4 @@
 using System.Threading.Tasks;
-using BeastBreaker.Beasts.Conditions;
 using BeastBreaker.Beasts.Parts;
 using UnityAsync;
 using UnityEngine;

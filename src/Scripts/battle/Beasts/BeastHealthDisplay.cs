@@ -1,4 +1,3 @@
-using BeastBreaker.Player;
 using BeastBreaker.Resources;
 using Rewired;
 using UnityEngine;

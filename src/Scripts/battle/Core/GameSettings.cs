@@ -1,5 +1,4 @@
 using BeastBreaker;
-using BeastBreaker.Beasts.Tiles;
 using UnityEngine;
 
 public class GameSettings : ScriptableObject

@@ -1,6 +1,5 @@
 using BeastBreaker.Beasts;
 using BeastBreaker.Beasts.Tiles;
-using BeastBreaker.Records;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;

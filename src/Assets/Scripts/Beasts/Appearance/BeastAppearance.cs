@@ -1,6 +1,5 @@
 namespace BeastBreaker.Beasts.Appearance;
 
-using BeastBreaker.Beasts;
 using BeastBreaker.Beasts.Parts;
 using UnityEngine;
 

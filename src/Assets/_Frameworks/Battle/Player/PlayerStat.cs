@@ -1,4 +1,3 @@
-using BeastBreaker.Records;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;

@@ -1,4 +1,3 @@
-using BeastBreaker.Records;
 using System;
 using UnityEngine;
 

@@ -1,5 +1,4 @@
 using System.Threading.Tasks;
-using BeastBreaker.Player.Ability;
 using BeastBreaker.Records;
 using UnityEngine;
 

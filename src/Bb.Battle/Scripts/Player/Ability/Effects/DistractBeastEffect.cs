@@ -1,4 +1,3 @@
-using BeastBreaker.Beasts;
 using BeastBreaker.Player.Ability.Events;
 using BeastBreaker.Records;
 using System.Collections.Generic;

@@ -1,4 +1,3 @@
-using BeastBreaker.Player.Ability.Events;
 using UnityEngine;
 
 namespace BeastBreaker.Player.Ability.Conditions

@@ -1,5 +1,4 @@
 using System.Linq;
-using BeastBreaker.Player.Ability.Events;
 
 namespace BeastBreaker.Player.Ability.Conditions
 {

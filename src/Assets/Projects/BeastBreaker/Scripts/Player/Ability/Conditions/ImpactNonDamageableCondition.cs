@@ -1,4 +1,3 @@
-using BeastBreaker.Player.Ability.Events;
 
 namespace BeastBreaker.Player.Ability.Conditions
 {

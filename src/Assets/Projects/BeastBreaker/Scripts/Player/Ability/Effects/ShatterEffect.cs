@@ -4,7 +4,6 @@ using System.Threading.Tasks;
 using BeastBreaker.Beasts.Parts;
 using BeastBreaker.Beasts.Tiles;
 using BeastBreaker.Player.Ability.Events;
-using BeastBreaker.Player.StatusEffects;
 using BeastBreaker.Records;
 using UnityAsync;
 using UnityEngine;

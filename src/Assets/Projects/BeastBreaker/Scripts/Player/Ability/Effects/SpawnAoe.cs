@@ -1,5 +1,4 @@
 using System.Threading.Tasks;
-using BeastBreaker.Battle;
 using BeastBreaker.Player.Ability.Events;
 using BeastBreaker.Records;
 using UnityEngine;

@@ -1,5 +1,4 @@
 using System.Threading.Tasks;
-using BeastBreaker.Beasts.Parts;
 using BeastBreaker.Beasts.Tiles;
 using BeastBreaker.Player.Ability.Events;
 using BeastBreaker.Records;
