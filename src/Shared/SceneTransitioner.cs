@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using UnityAsync;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
@@ -45,9 +46,10 @@ namespace BeastBreaker.Shared
         }
 
         /// <summary>
-        /// Loads the scene, then gives every ISceneDataReceiver of the new scene the data, with the extra data appended.
+        /// Loads the scene and, once its first frame has run (its objects started), gives every ISceneDataReceiver of
+        /// the new scene the data, with the extra data appended.
         /// </summary>
-        public void TransitionToScene(SceneID sceneId, SceneData data, params object[] extraData)
+        public async void TransitionToScene(SceneID sceneId, SceneData data, params object[] extraData)
         {
             var sceneData = data != null ? data.With(extraData) : new SceneData(extraData);
             var sceneName = GetSceneName(sceneId);
@@ -57,6 +59,7 @@ namespace BeastBreaker.Shared
 
             GameManager.Log($"SceneTransitioner: loading scene '{sceneName}'", LogFilter.Game);
             SceneManager.LoadScene(sceneName);
+            await Await.NextUpdate();
 
             foreach (var behaviour in Object.FindObjectsOfType<MonoBehaviour>())
             {
