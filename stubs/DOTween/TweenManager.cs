@@ -12,8 +12,8 @@ namespace DG.Tweening
 
         public static void Add(Tween tween)
         {
-            // EngineHost.Reset forgets onAnimate's handlers and restarts the frame count: subscribe (again) on each
-            // add, and drop the tweens left over from before a reset.
+            // EngineHost.Reset restarts the frame count: drop the tweens left over from before a reset (here and in
+            // Update), and subscribe once.
             if (Time.frameCount < lastFrame)
             {
                 tweens.Clear();
@@ -26,6 +26,10 @@ namespace DG.Tweening
 
         private static void Update(float deltaTime)
         {
+            if (Time.frameCount < lastFrame)
+            {
+                tweens.Clear();
+            }
             lastFrame = Time.frameCount;
             // Tweens made during this pass (e.g. in an OnComplete) start stepping on the next frame.
             Tween[] current = tweens.ToArray();

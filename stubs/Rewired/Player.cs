@@ -11,6 +11,7 @@ namespace Rewired
     public class Player
     {
         private readonly Dictionary<int, int> pressFrames = new Dictionary<int, int>();
+        private int lastFrame;
 
         internal Player()
         {
@@ -19,13 +20,25 @@ namespace Rewired
         // Host-facing: presses the action for one frame, the next frame that runs.
         public void PressButton(int actionId)
         {
+            ForgetPressesBeforeReset();
             pressFrames[actionId] = Time.frameCount + 1;
         }
 
         // True during the frame in which the action went down.
         public bool GetButtonDown(int actionId)
         {
+            ForgetPressesBeforeReset();
             return pressFrames.TryGetValue(actionId, out int pressFrame) && pressFrame == Time.frameCount;
+        }
+
+        // EngineHost.Reset restarts the frame count: a press made before it would read as down again.
+        private void ForgetPressesBeforeReset()
+        {
+            if (Time.frameCount < lastFrame)
+            {
+                pressFrames.Clear();
+            }
+            lastFrame = Time.frameCount;
         }
 
         // True on the frame the action goes down and on its repeats while held; a host press is a one-frame tap,

@@ -30,8 +30,8 @@ namespace UnityAsync
         {
             lock (gate)
             {
-                // EngineHost.Reset forgets onUpdate's handlers and restarts the frame count: subscribe (again) on
-                // each wait, and drop the waits left over from before a reset.
+                // EngineHost.Reset restarts the frame count: drop the waits left over from before a reset (here and
+                // in Update), and subscribe once.
                 if (Time.frameCount < lastFrame)
                 {
                     waits.Clear();
@@ -48,6 +48,10 @@ namespace UnityAsync
             Wait[] current;
             lock (gate)
             {
+                if (Time.frameCount < lastFrame)
+                {
+                    waits.Clear();
+                }
                 lastFrame = Time.frameCount;
                 current = waits.ToArray();
             }
