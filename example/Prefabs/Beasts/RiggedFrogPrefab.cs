@@ -1,12 +1,13 @@
-// The example host's prefab builder (it plays the part of Unity's prefab assets): the Rigged Frog, a beast with
-// the RiggedFrogBrain. Its body bone holds the body core (a vital) in a ring of six hexagonal scales under a brow
-// barrier (a line tile); the linked leg bone holds the leg core (a vital, and the kicking part), a thorned knee
-// spike (breakable), a curved foot scale (path tile) and a toe scale. Each turn it plans "Back Kick": the trigger
-// "Play Back Kick Animation" plays the clip that sets up, strikes the "Back Kick" zone along the arena's bottom
-// and resolves.
+// The example host's prefab builder (it plays the part of Unity's prefab assets): the Rigged Frog, a beast with the
+// RiggedFrogBrain. Its body bone holds the body core (a vital) in a ring of six hexagonal scales under a brow
+// barrier (a grindable line tile: a shot that glances off it slides along it); the linked leg bone holds the leg
+// core (a vital, and the kicking part), a thorned knee spike (breakable), a curved foot scale (path tile) and a toe
+// scale. Each turn it plans "Back Kick": the trigger "Play Back Kick Animation" plays the clip that sets up, strikes
+// the "Back Kick" zone along the arena's bottom and resolves.
 using BeastBreaker.Beasts;
 using BeastBreaker.Beasts.Brains;
 using BeastBreaker.Beasts.Parts;
+using BeastBreaker.Beasts.Tiles;
 using BeastBreaker.Data;
 using UnityEngine;
 
@@ -41,7 +42,7 @@ namespace BeastBreaker.Example
                 builder.Scale(builder.Polygon($"Back Scale {i + 1}", bodyBone.transform, position, 6, 95f), 3);
             }
             builder.Barrier(builder.Line("Brow Barrier", bodyBone.transform, new Vector2(-170f, 400f), -90f, 40f,
-                340f));
+                340f)).GetComponent<Tile>().isGrindableSurface = true;
 
             // Leg: its core kicks; the knee spike's thorn hurts what hits it.
             BeastBone legBone = builder.AddBone("Leg Bone", null, new Vector2(0f, -330f));
