@@ -123,15 +123,6 @@ namespace UnityEngine
             }
         }
 
-        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
-        {
-            if (!IsValidLayer(layerIndex) || current == null)
-            {
-                return default;
-            }
-            return new AnimatorStateInfo(current, time);
-        }
-
         public AnimatorClipInfo[] GetCurrentAnimatorClipInfo(int layerIndex)
         {
             if (!IsValidLayer(layerIndex) || current == null)

@@ -1,11 +1,10 @@
 // Stand-in for UnityEngine's AnimatorStateInfo (Unity engine, not available here): what an Animator reports
-// about its current state (name hashes, clip length, normalized time, loop flag).
+// about its current state (full-path hash, clip length, normalized time, loop flag).
 namespace UnityEngine
 {
     public struct AnimatorStateInfo
     {
         private readonly int m_FullPath;
-        private readonly int m_Name;
         private readonly float m_Length;
         private readonly float m_NormalizedTime;
         private readonly bool m_Loop;
@@ -13,15 +12,12 @@ namespace UnityEngine
         internal AnimatorStateInfo(AnimatorControllerState state, double time)
         {
             m_FullPath = state.fullPathHash;
-            m_Name = state.nameHash;
             m_Length = state.clip.length;
             m_NormalizedTime = (float)(time / state.clip.length);
             m_Loop = state.clip.isLooping;
         }
 
         public int fullPathHash => m_FullPath;
-
-        public int shortNameHash => m_Name;
 
         // Seconds of the state's clip.
         public float length => m_Length;
@@ -31,12 +27,5 @@ namespace UnityEngine
         public float normalizedTime => m_NormalizedTime;
 
         public bool loop => m_Loop;
-
-        // True for the state's own name or its full path ("Base Layer.Name").
-        public bool IsName(string name)
-        {
-            int hash = Animator.StringToHash(name);
-            return hash == m_FullPath || hash == m_Name;
-        }
     }
 }

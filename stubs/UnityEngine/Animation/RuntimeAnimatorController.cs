@@ -1,6 +1,6 @@
 // Stand-in for UnityEngine's RuntimeAnimatorController (Unity engine, not available here): the asset an
 // Animator plays. Unity builds it in its editor; here the host builds it: named states (clip length, loop,
-// events, next state), a default state, and transitions on triggers and bools.
+// events, next state; the first one added is the default state), and transitions on triggers and bools.
 using System;
 using System.Collections.Generic;
 
@@ -11,13 +11,6 @@ namespace UnityEngine
         private readonly List<AnimatorControllerState> states = new List<AnimatorControllerState>();
         private readonly List<AnimatorControllerTransition> transitions = new List<AnimatorControllerTransition>();
         private string defaultStateName;
-
-        // The state played from enable; the first state added unless set.
-        public string defaultState
-        {
-            get => defaultStateName;
-            set => defaultStateName = GetState(value).name;
-        }
 
         internal IReadOnlyList<AnimatorControllerTransition> allTransitions => transitions;
 

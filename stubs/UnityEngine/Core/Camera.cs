@@ -41,13 +41,6 @@ namespace UnityEngine
             set => m_Orthographic = value;
         }
 
-        // Half the view's height in world units (orthographic).
-        public float orthographicSize
-        {
-            get => m_OrthographicSize;
-            set => m_OrthographicSize = value;
-        }
-
         // The vertical view angle in degrees (perspective).
         public float fieldOfView
         {

@@ -30,7 +30,7 @@ namespace UnityEngine
 
         internal static Coroutine Start(MonoBehaviour owner, IEnumerator routine)
         {
-            Coroutine co = new Coroutine { m_Owner = owner, m_Routine = routine };
+            Coroutine co = new Coroutine { m_Owner = owner };
             co.m_Stack.Push(routine);
             s_Running.Add(co);
             Advance(co);
@@ -134,25 +134,6 @@ namespace UnityEngine
             }
             s_Running.RemoveAll(c => c.m_Done);
             StepInvokes();
-        }
-
-        internal static void Stop(MonoBehaviour owner, Coroutine routine)
-        {
-            if (routine != null && ReferenceEquals(routine.m_Owner, owner))
-            {
-                Finish(routine);
-            }
-        }
-
-        internal static void Stop(MonoBehaviour owner, IEnumerator routine)
-        {
-            foreach (Coroutine co in s_Running)
-            {
-                if (ReferenceEquals(co.m_Owner, owner) && ReferenceEquals(co.m_Routine, routine))
-                {
-                    Finish(co);
-                }
-            }
         }
 
         internal static void StopAll(MonoBehaviour owner)

@@ -31,10 +31,6 @@ namespace UnityEngine
 
         public static bool GetKeyDown(KeyCode key) => Get(s_Keys, key)?.downFrame == Time.frameCount;
 
-        public static bool GetKeyUp(KeyCode key) => Get(s_Keys, key)?.upFrame == Time.frameCount;
-
-        public static bool GetKey(KeyCode key) => IsHeld(Get(s_Keys, key));
-
         // --- Host side ---
 
         // The mouse position in screen pixels (0,0 bottom-left; Screen.width x Screen.height).

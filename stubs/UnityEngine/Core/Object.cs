@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Object (Unity engine, not available here): the base of every engine object; name, id,
+// Stand-in for UnityEngine.Object (Unity engine, not available here): the base of every engine object; name,
 // Instantiate (copies a whole hierarchy), Destroy (end of frame), Find*, and "a destroyed object equals null".
 using System.Collections.Generic;
 
@@ -34,8 +34,6 @@ namespace UnityEngine
                 }
             }
         }
-
-        public int GetInstanceID() => m_InstanceId;
 
         public override int GetHashCode() => m_InstanceId;
 

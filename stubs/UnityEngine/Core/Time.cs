@@ -8,8 +8,6 @@ namespace UnityEngine
 
         public static float deltaTime { get; private set; } = FrameStep;
 
-        public static float unscaledDeltaTime => FrameStep;
-
         public static float time { get; private set; }
 
         public static int frameCount { get; private set; }

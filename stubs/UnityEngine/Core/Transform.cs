@@ -37,8 +37,6 @@ namespace UnityEngine
 
         public int childCount => m_Children.Count;
 
-        public Transform GetChild(int index) => m_Children[index];
-
         public void SetParent(Transform p) => SetParent(p, true);
 
         public void SetParent(Transform p, bool worldPositionStays)
@@ -74,27 +72,6 @@ namespace UnityEngine
                     SafeDivide(worldScale.y, parentScale.y), SafeDivide(worldScale.z, parentScale.z));
             }
             Lifecycle.OnLiveChanged(go, wasLive);
-        }
-
-        public void DetachChildren()
-        {
-            foreach (Transform child in m_Children.ToArray())
-            {
-                child.SetParent(null, true);
-            }
-        }
-
-        public int GetSiblingIndex() => m_Parent is null ? 0 : m_Parent.m_Children.IndexOf(this);
-
-        public void SetSiblingIndex(int index)
-        {
-            if (m_Parent is null)
-            {
-                return;
-            }
-            List<Transform> siblings = m_Parent.m_Children;
-            siblings.Remove(this);
-            siblings.Insert(Mathf.Clamp(index, 0, siblings.Count), this);
         }
 
         // A child by name, or a path of names separated by '/'.
@@ -141,12 +118,6 @@ namespace UnityEngine
         {
             get => m_LocalScale;
             set => m_LocalScale = value;
-        }
-
-        public Vector3 localEulerAngles
-        {
-            get => m_LocalRotation.eulerAngles;
-            set => m_LocalRotation = Quaternion.Euler(value);
         }
 
         // --- World pose ---
@@ -202,10 +173,6 @@ namespace UnityEngine
             Vector3 inParent = m_Parent is null ? point : m_Parent.InverseTransformPoint(point);
             return InverseScale(Quaternion.Inverse(m_LocalRotation) * (inParent - m_LocalPosition));
         }
-
-        public Vector3 TransformDirection(Vector3 direction) => rotation * direction;
-
-        public Vector3 InverseTransformDirection(Vector3 direction) => Quaternion.Inverse(rotation) * direction;
 
         public Vector3 TransformVector(Vector3 vector)
         {

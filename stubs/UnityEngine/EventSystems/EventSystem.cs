@@ -9,8 +9,6 @@ namespace UnityEngine.EventSystems
     {
         private static readonly List<EventSystem> s_EventSystems = new List<EventSystem>();
 
-        [SerializeField] private GameObject m_FirstSelected;
-
         private GameObject m_CurrentSelected;
         private bool m_SelectionGuard;
 
@@ -26,12 +24,6 @@ namespace UnityEngine.EventSystems
                     s_EventSystems.Insert(0, value);
                 }
             }
-        }
-
-        public GameObject firstSelectedGameObject
-        {
-            get => m_FirstSelected;
-            set => m_FirstSelected = value;
         }
 
         public GameObject currentSelectedGameObject => m_CurrentSelected;

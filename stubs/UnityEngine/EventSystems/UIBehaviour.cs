@@ -5,7 +5,5 @@ namespace UnityEngine.EventSystems
     public abstract class UIBehaviour : MonoBehaviour
     {
         public virtual bool IsActive() => enabled && gameObject.activeInHierarchy;
-
-        public bool IsDestroyed() => this == null;
     }
 }

@@ -37,7 +37,5 @@ namespace UnityEngine.Events
         {
             calls.Clear();
         }
-
-        public int GetPersistentEventCount() => 0;
     }
 }

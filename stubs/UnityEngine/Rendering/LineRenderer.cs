@@ -29,13 +29,6 @@ namespace UnityEngine
             Array.Copy(positions, m_Positions, Math.Min(positions.Length, m_Positions.Length));
         }
 
-        public int GetPositions(Vector3[] positions)
-        {
-            int count = Math.Min(positions.Length, m_Positions.Length);
-            Array.Copy(m_Positions, positions, count);
-            return count;
-        }
-
         public float startWidth
         {
             get => m_StartWidth;

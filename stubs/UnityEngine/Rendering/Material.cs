@@ -41,17 +41,9 @@ namespace UnityEngine
 
         public void SetFloat(int nameID, float value) => m_Properties.Set(nameID, value);
 
-        public float GetFloat(string name) => m_Properties.Get<float>(Shader.PropertyToID(name));
-
-        public float GetFloat(int nameID) => m_Properties.Get<float>(nameID);
-
         public void SetColor(string name, Color value) => m_Properties.Set(Shader.PropertyToID(name), value);
 
         public void SetColor(int nameID, Color value) => m_Properties.Set(nameID, value);
-
-        public Color GetColor(string name) => m_Properties.Get<Color>(Shader.PropertyToID(name));
-
-        public Color GetColor(int nameID) => m_Properties.Get<Color>(nameID);
 
         internal void CopyPropertiesFrom(Material source) => m_Properties.CopyFrom(source.m_Properties);
     }

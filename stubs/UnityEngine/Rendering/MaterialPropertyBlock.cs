@@ -14,17 +14,9 @@ namespace UnityEngine
 
         public void SetFloat(int nameID, float value) => m_Properties.Set(nameID, value);
 
-        public float GetFloat(string name) => m_Properties.Get<float>(Shader.PropertyToID(name));
-
-        public float GetFloat(int nameID) => m_Properties.Get<float>(nameID);
-
         public void SetColor(string name, Color value) => m_Properties.Set(Shader.PropertyToID(name), value);
 
         public void SetColor(int nameID, Color value) => m_Properties.Set(nameID, value);
-
-        public Color GetColor(string name) => m_Properties.Get<Color>(Shader.PropertyToID(name));
-
-        public Color GetColor(int nameID) => m_Properties.Get<Color>(nameID);
 
         public void SetVector(string name, Vector4 value) => m_Properties.Set(Shader.PropertyToID(name), value);
 
@@ -37,9 +29,5 @@ namespace UnityEngine
         public void SetTexture(string name, Texture value) => m_Properties.Set(Shader.PropertyToID(name), value);
 
         public void SetTexture(int nameID, Texture value) => m_Properties.Set(nameID, value);
-
-        public Texture GetTexture(string name) => m_Properties.Get<Texture>(Shader.PropertyToID(name));
-
-        public Texture GetTexture(int nameID) => m_Properties.Get<Texture>(nameID);
     }
 }

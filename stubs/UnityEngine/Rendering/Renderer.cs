@@ -55,17 +55,5 @@ namespace UnityEngine
             m_PropertyBlock ??= new MaterialPropertyBlock();
             m_PropertyBlock.m_Properties.CopyFrom(properties.m_Properties);
         }
-
-        public void GetPropertyBlock(MaterialPropertyBlock dest)
-        {
-            if (m_PropertyBlock == null)
-            {
-                dest.Clear();
-            }
-            else
-            {
-                dest.m_Properties.CopyFrom(m_PropertyBlock.m_Properties);
-            }
-        }
     }
 }

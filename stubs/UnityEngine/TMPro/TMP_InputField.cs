@@ -20,7 +20,6 @@ namespace TMPro
         }
 
         [SerializeField] protected string m_Text = "";
-        [SerializeField] private int m_CharacterLimit;
         [SerializeField] private SubmitEvent m_OnEndEdit = new SubmitEvent();
         [SerializeField] private SubmitEvent m_OnSubmit = new SubmitEvent();
         [SerializeField] private OnChangeEvent m_OnValueChanged = new OnChangeEvent();
@@ -28,36 +27,18 @@ namespace TMPro
         public string text
         {
             get => m_Text;
-            set => SetText(value, true);
+            set => SetText(value);
         }
 
-        public void SetTextWithoutNotify(string input)
-        {
-            SetText(input, false);
-        }
-
-        private void SetText(string value, bool sendCallback)
+        private void SetText(string value)
         {
             value ??= "";
-            if (m_CharacterLimit > 0 && value.Length > m_CharacterLimit)
-            {
-                value = value.Substring(0, m_CharacterLimit);
-            }
             if (m_Text == value)
             {
                 return;
             }
             m_Text = value;
-            if (sendCallback)
-            {
-                m_OnValueChanged.Invoke(m_Text);
-            }
-        }
-
-        public int characterLimit
-        {
-            get => m_CharacterLimit;
-            set => m_CharacterLimit = Math.Max(0, value);
+            m_OnValueChanged.Invoke(m_Text);
         }
 
         public SubmitEvent onEndEdit

@@ -8,10 +8,7 @@ namespace TMPro
     public abstract class TMP_Text : MaskableGraphic
     {
         [SerializeField] protected string m_text = "";
-        [SerializeField] protected float m_fontSize = 36f;
-        [SerializeField] protected float m_fontSizeMin = 18f;
         [SerializeField] protected float m_fontSizeMax = 72f;
-        [SerializeField] protected bool m_enableAutoSizing;
 
         private TMP_TextInfo m_textInfo;
         private string m_textInfoSource;
@@ -27,28 +24,10 @@ namespace TMPro
             text = sourceText;
         }
 
-        public float fontSize
-        {
-            get => m_fontSize;
-            set => m_fontSize = value;
-        }
-
-        public float fontSizeMin
-        {
-            get => m_fontSizeMin;
-            set => m_fontSizeMin = value;
-        }
-
         public float fontSizeMax
         {
             get => m_fontSizeMax;
             set => m_fontSizeMax = value;
-        }
-
-        public bool enableAutoSizing
-        {
-            get => m_enableAutoSizing;
-            set => m_enableAutoSizing = value;
         }
 
         public float alpha

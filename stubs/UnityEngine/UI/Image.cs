@@ -14,8 +14,6 @@ namespace UnityEngine.UI
 
         [SerializeField] private Sprite m_Sprite;
         [SerializeField] private Type m_Type = Type.Simple;
-        [SerializeField] private bool m_PreserveAspect;
-        [SerializeField] private float m_FillAmount = 1f;
         [SerializeField] private float m_PixelsPerUnitMultiplier = 1f;
 
         public Sprite sprite
@@ -28,18 +26,6 @@ namespace UnityEngine.UI
         {
             get => m_Type;
             set => m_Type = value;
-        }
-
-        public bool preserveAspect
-        {
-            get => m_PreserveAspect;
-            set => m_PreserveAspect = value;
-        }
-
-        public float fillAmount
-        {
-            get => m_FillAmount;
-            set => m_FillAmount = Mathf.Clamp01(value);
         }
 
         public float pixelsPerUnitMultiplier

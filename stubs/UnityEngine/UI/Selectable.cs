@@ -9,16 +9,11 @@ namespace UnityEngine.UI
     {
         [SerializeField] private bool m_Interactable = true;
 
-        private bool m_HasSelection;
-
         public bool interactable
         {
             get => m_Interactable;
             set => m_Interactable = value;
         }
-
-        // Whether it is the selected object of the event system (Unity shows this as the "selected" state).
-        public bool isSelected => m_HasSelection;
 
         public virtual bool IsInteractable()
         {
@@ -50,12 +45,10 @@ namespace UnityEngine.UI
 
         public virtual void OnSelect(BaseEventData eventData)
         {
-            m_HasSelection = true;
         }
 
         public virtual void OnDeselect(BaseEventData eventData)
         {
-            m_HasSelection = false;
         }
     }
 }

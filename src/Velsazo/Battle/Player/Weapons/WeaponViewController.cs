@@ -11,7 +11,6 @@ using Rewired;
 using UnityEngine;
 using UnityEngine.AddressableAssets;
 using Vo;
-using UnityEngine.Assertions;
 using UnityEngine.UI;
 using Velsazo;
 
