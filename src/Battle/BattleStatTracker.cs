@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Threading.Tasks;
 using BeastBreaker.Shared;
 using BeastBreaker.Shared.StatTracking;
+using BeastBreaker.Beasts;
 using BeastBreaker.Beasts.Conditions;
 using BeastBreaker.Beasts.Parts;
 using BeastBreaker.Pickups;

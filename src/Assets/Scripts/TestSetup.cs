@@ -4,6 +4,7 @@ using BeastBreaker.Beasts.Conditions;
 using BeastBreaker.Battle.Essences;
 using BeastBreaker.Data;
 using BeastBreaker.Data.Equipment;
+using BeastBreaker.Player;
 using BeastBreaker.Player.Weapons;
 using BeastBreaker.Shared;
 using BeastBreaker.Shared.StatTracking;

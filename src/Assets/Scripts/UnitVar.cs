@@ -1,3 +1,4 @@
+using BeastBreaker.UI;
 
 namespace BeastBreaker {
 	public struct Variable {

@@ -1,5 +1,6 @@
 using System.Threading.Tasks;
 using UnityEngine;
+using BeastBreaker.Records;
 using BeastBreaker.Beasts.Parts;
 
 namespace BeastBreaker.Battle.Essences

@@ -1,5 +1,6 @@
 using UnityEngine;
 using BeastBreaker.Beasts.Parts;
+using BeastBreaker.Records;
 using BeastBreaker.Beasts.Tiles;
 using BeastBreaker.Shared;
 

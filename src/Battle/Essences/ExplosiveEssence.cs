@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Threading.Tasks;
 using UnityAsync;
 using UnityEngine;
+using BeastBreaker.Records;
 using BeastBreaker.Player.Ability;
 
 namespace BeastBreaker.Battle.Essences

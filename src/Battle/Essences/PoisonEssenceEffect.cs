@@ -1,6 +1,7 @@
 using System.Threading.Tasks;
 using UnityEngine;
 using BeastBreaker.Beasts.Parts;
+using BeastBreaker.Records;
 using BeastBreaker.Shared;
 using BeastBreaker.Beasts.Tiles;
 using System;

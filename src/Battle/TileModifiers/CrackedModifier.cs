@@ -1,5 +1,6 @@
 using System.Threading.Tasks;
 using UnityEngine;
+using BeastBreaker.Beasts.Parts;
 using BeastBreaker.Records;
 
 namespace BeastBreaker.Battle.TileModifiers

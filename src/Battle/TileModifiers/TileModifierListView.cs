@@ -3,6 +3,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using UnityEngine;
 using BeastBreaker.Beasts;
+using BeastBreaker.Beasts.Parts;
 
 namespace BeastBreaker.Battle.TileModifiers
 {    

@@ -1,5 +1,6 @@
 using System;
 using UnityEngine;
+using BeastBreaker.Beasts.Parts;
 using BeastBreaker.Records;
 using UnityEngine.EventSystems;
 

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Threading.Tasks;
+using BeastBreaker.Battle;
 using UnityEngine;
 using BeastBreaker.Player.Ability.Events;
 using BeastBreaker.Records;

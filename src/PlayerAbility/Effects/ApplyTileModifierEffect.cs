@@ -1,4 +1,5 @@
 using System.Threading.Tasks;
+using BeastBreaker.Battle;
 using UnityEngine;
 using System.Collections.Generic;
 using BeastBreaker.Battle.TileModifiers;

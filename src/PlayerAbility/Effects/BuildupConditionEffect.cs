@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using BeastBreaker.Beasts.Conditions;
+using BeastBreaker.Battle;
 using BeastBreaker.Beasts.Parts;
 using UnityEngine;
 using BeastBreaker.Player.Ability.Events;

@@ -1,3 +1,4 @@
+using BeastBreaker.Battle;
 using BeastBreaker.Records;
 using System.Threading.Tasks;
 using UnityEngine;

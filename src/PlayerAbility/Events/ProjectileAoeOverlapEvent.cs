@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Threading.Tasks;
+using BeastBreaker.Battle;
 using BeastBreaker.Records;
 using UnityEngine;
 

@@ -1,4 +1,5 @@
 using System.Threading.Tasks;
+using BeastBreaker.Battle;
 using BeastBreaker.Records;
 using UnityEngine;
 

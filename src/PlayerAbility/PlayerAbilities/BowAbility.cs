@@ -1,3 +1,4 @@
+using BeastBreaker.Battle;
 using System;
 using UnityEngine;
 

@@ -1,3 +1,4 @@
+using BeastBreaker.Arenas;
 using BeastBreaker.Battle;
 using BeastBreaker.Beasts;
 using BeastBreaker.Beasts.Parts;

@@ -1,4 +1,5 @@
 using System;
+using BeastBreaker.UI;
 using Vo;
 
 namespace BeastBreaker.DamageZones

@@ -1,3 +1,4 @@
+using BeastBreaker.UI;
 using Vo;
 using UnityEngine;
 using UnityEngine.EventSystems;

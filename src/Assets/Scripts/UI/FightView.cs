@@ -1,3 +1,4 @@
+using BeastBreaker.Player.Weapons;
 using BeastBreaker.Data;
 using TMPro;
 using UnityEngine;

@@ -1,6 +1,7 @@
 using System.Threading.Tasks;
 using BeastBreaker;
 using BeastBreaker.Arenas;
+using BeastBreaker.Beasts.ScalePattern;
 using BeastBreaker.Beasts.Tiles;
 using UnityEngine;
 

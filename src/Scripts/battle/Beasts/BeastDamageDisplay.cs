@@ -1,3 +1,4 @@
+using BeastBreaker.Player;
 using Rewired;
 using UnityEngine;
 using Time = UnityEngine.Time;

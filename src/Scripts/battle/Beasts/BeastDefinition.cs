@@ -1,5 +1,6 @@
 using UnityAsync;
 using UnityEngine;
+using BeastBreaker.Beasts.Conditions;
 using UnityEngine.Serialization;
 
 namespace BeastBreaker.Beasts

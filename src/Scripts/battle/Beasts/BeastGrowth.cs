@@ -1,4 +1,5 @@
 using System.Threading.Tasks;
+using BeastBreaker.Beasts.Conditions;
 using BeastBreaker.Beasts.Parts;
 using UnityAsync;
 using UnityEngine;

@@ -1,3 +1,4 @@
+using BeastBreaker.Player;
 using BeastBreaker.Resources;
 using Rewired;
 using UnityEngine;

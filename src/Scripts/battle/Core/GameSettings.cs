@@ -1,4 +1,5 @@
 using BeastBreaker;
+using BeastBreaker.Beasts.Tiles;
 using UnityEngine;
 
 public class GameSettings : ScriptableObject

@@ -1,5 +1,6 @@
 using BeastBreaker.Beasts;
 using BeastBreaker.Beasts.Tiles;
+using BeastBreaker.Records;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;

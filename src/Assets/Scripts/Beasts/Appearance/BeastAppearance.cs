@@ -1,5 +1,6 @@
 namespace BeastBreaker.Beasts.Appearance;
 
+using BeastBreaker.Beasts;
 using BeastBreaker.Beasts.Parts;
 using UnityEngine;
 

@@ -1,3 +1,4 @@
+using BeastBreaker.Records;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;

@@ -1,3 +1,4 @@
+using BeastBreaker.Records;
 using System;
 using UnityEngine;
 

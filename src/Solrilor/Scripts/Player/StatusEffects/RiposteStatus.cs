@@ -1,4 +1,5 @@
 using System.Threading.Tasks;
+using BeastBreaker.Player.Ability;
 using BeastBreaker.Records;
 using UnityEngine;
 

@@ -1,3 +1,4 @@
+using BeastBreaker.Beasts;
 using BeastBreaker.Player.Ability.Events;
 using BeastBreaker.Records;
 using BeastBreaker.Shared;

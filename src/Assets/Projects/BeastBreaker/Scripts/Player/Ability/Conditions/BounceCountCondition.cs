@@ -1,3 +1,4 @@
+using BeastBreaker.Player.Ability.Events;
 using UnityEngine;
 
 namespace BeastBreaker.Player.Ability.Conditions

@@ -1,4 +1,5 @@
 using System.Linq;
+using BeastBreaker.Player.Ability.Events;
 
 namespace BeastBreaker.Player.Ability.Conditions
 {

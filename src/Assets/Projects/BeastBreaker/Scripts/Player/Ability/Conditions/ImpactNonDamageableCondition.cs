@@ -1,3 +1,4 @@
+using BeastBreaker.Player.Ability.Events;
 
 namespace BeastBreaker.Player.Ability.Conditions
 {

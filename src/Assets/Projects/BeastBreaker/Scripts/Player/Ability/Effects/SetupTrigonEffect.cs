@@ -2,8 +2,10 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using BeastBreaker.Battle;
+using BeastBreaker.Beasts.Parts;
 using BeastBreaker.Beasts.Tiles;
 using BeastBreaker.Player.Ability.Events;
+using BeastBreaker.Player.Weapons;
 using UnityEngine;
 using Vo;
 

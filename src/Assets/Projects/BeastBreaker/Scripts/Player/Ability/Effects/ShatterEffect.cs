@@ -4,6 +4,7 @@ using System.Threading.Tasks;
 using BeastBreaker.Beasts.Parts;
 using BeastBreaker.Beasts.Tiles;
 using BeastBreaker.Player.Ability.Events;
+using BeastBreaker.Player.StatusEffects;
 using BeastBreaker.Records;
 using UnityAsync;
 using UnityEngine;

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Threading.Tasks;
+using BeastBreaker.Beasts.Tiles;
 using BeastBreaker.Player.Ability.Events;
 using BeastBreaker.Records;
 using UnityAsync;

@@ -1,4 +1,5 @@
 using System.Threading.Tasks;
+using BeastBreaker.Beasts.Parts;
 using BeastBreaker.Beasts.Tiles;
 using BeastBreaker.Player.Ability.Events;
 using BeastBreaker.Records;
