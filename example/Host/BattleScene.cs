@@ -239,8 +239,8 @@ namespace BeastBreaker.Example.Host
             scene.testSetup.level = options.level;
             scene.testSetup.avatarPrefab = avatarPrefab;
             scene.testSetup.possibleBeasts = ChosenBeasts();
-            scene.testSetup.strongVsConditions = new BeastConditionType[0];
-            scene.testSetup.weakVsConditions = new BeastConditionType[0];
+            scene.testSetup.strongVsConditions = options.strongVs.ToArray();
+            scene.testSetup.weakVsConditions = options.weakVs.ToArray();
             scene.testSetup.essencePrefab = LoadEssence(options.essence, options.strongEssence);
             scene.testSetup.consumables = Consumables();
             scene.testSetup.equipment = new[] { PlayerPrefabs.GetEquipment(options.equipment) };

@@ -387,12 +387,9 @@ namespace BeastBreaker.Example.Host
             }
 
             var pointer = new PointerEventData(EventSystem.current);
-            if (hovered != null && hovered != target.gameObject)
+            if (hovered != target.gameObject)
             {
-                foreach (IPointerExitHandler handler in hovered.GetComponents<IPointerExitHandler>())
-                {
-                    handler.OnPointerExit(pointer);
-                }
+                ExitHovered();
             }
 
             hovered = target.gameObject;
@@ -408,6 +405,30 @@ namespace BeastBreaker.Example.Host
             }
 
             return true;
+        }
+
+        /// <summary>Moves the mouse; the view that <c>hover</c> entered gets its pointer-exit when the mouse leaves it.</summary>
+        private void MoveMouse(Vector2 point)
+        {
+            Input.SetMousePosition(point);
+            if (hovered != null && !(hovered.transform is RectTransform rect && ScreenRect(rect).Contains(point)))
+            {
+                ExitHovered();
+            }
+        }
+
+        private void ExitHovered()
+        {
+            if (hovered != null)
+            {
+                var pointer = new PointerEventData(EventSystem.current) { position = Input.mousePosition };
+                foreach (IPointerExitHandler handler in hovered.GetComponents<IPointerExitHandler>())
+                {
+                    handler.OnPointerExit(pointer);
+                }
+            }
+
+            hovered = null;
         }
 
         private static bool Matches(string shown, string label)
@@ -461,7 +482,7 @@ namespace BeastBreaker.Example.Host
                 point = (Vector2)from + direction * distance;
             }
 
-            Input.SetMousePosition(point);
+            MoveMouse(point);
             output.WriteLine(string.Format(CultureInfo.InvariantCulture, "  (mouse at {0:0}, {1:0})", point.x, point.y));
             return true;
         }
@@ -477,7 +498,7 @@ namespace BeastBreaker.Example.Host
 
             var world = new Vector3(float.Parse(parts[0], CultureInfo.InvariantCulture), float.Parse(parts[1], CultureInfo.InvariantCulture), 0f);
             Vector3 screen = scene.worldCamera.camera.WorldToScreenPoint(world);
-            Input.SetMousePosition(screen);
+            MoveMouse(screen);
             Input.PressMouseButton(0);
             output.WriteLine(string.Format(CultureInfo.InvariantCulture, "  (mouse at {0:0}, {1:0})", screen.x, screen.y));
             return true;

@@ -2,6 +2,7 @@
 // TestSetup, and the scene data an encounter would hand the battle scene through SceneTransitioner.
 using System;
 using System.Collections.Generic;
+using BeastBreaker.Beasts.Conditions;
 using BeastBreaker.Data;
 
 namespace BeastBreaker.Example.Host
@@ -14,6 +15,9 @@ namespace BeastBreaker.Example.Host
   --equipment <weapon>     whose equipment TestSetup holds: Sword, Bow, Dagger, Hammer or Spellbook (default Sword).
                            TestSetup hands this same equipment to whichever weapon is chosen, so choose the same weapon.
   --level <n>              the beast's level (default 7)
+  --strong-vs <condition>  TestSetup's beast is strong against this condition: Anger, Scar, Slow, Stun or Weakness
+                           (more buildup to reach it; may repeat)
+  --weak-vs <condition>    TestSetup's beast is weak against this condition (less buildup; may repeat)
   --essence <type>         the essence: Acid, Explosive or Poison (default Acid)
   --strong                 the strong essence instead of the weak one
   --no-consumables         carry no consumables (default: the built ones)
@@ -26,6 +30,8 @@ namespace BeastBreaker.Example.Host
         public string beast;
         public WeaponType equipment = WeaponType.Sword;
         public int level = 7;
+        public List<BeastConditionType> strongVs = new List<BeastConditionType>();
+        public List<BeastConditionType> weakVs = new List<BeastConditionType>();
         public EssenceType essence = EssenceType.Acid;
         public bool strongEssence;
         public bool consumables = true;
@@ -51,6 +57,12 @@ namespace BeastBreaker.Example.Host
                         break;
                     case "--level":
                         options.level = int.Parse(Value(args, ref i));
+                        break;
+                    case "--strong-vs":
+                        options.strongVs.Add(Enum.Parse<BeastConditionType>(Value(args, ref i), true));
+                        break;
+                    case "--weak-vs":
+                        options.weakVs.Add(Enum.Parse<BeastConditionType>(Value(args, ref i), true));
                         break;
                     case "--essence":
                         options.essence = Enum.Parse<EssenceType>(Value(args, ref i), true);

@@ -247,7 +247,7 @@ namespace BeastBreaker.Example.Host
             foreach (var conditionType in System.Enum.GetValues(typeof(BeastBreaker.Beasts.Conditions.BeastConditionType)).Cast<BeastBreaker.Beasts.Conditions.BeastConditionType>())
             {
                 Resource buildup = beast.GetConditionBuildup(conditionType);
-                if (buildup != null && buildup.amount > 0)
+                if (buildup != null)
                 {
                     output.WriteLine($"    condition {conditionType}: {R(buildup)}");
                 }

@@ -14,8 +14,8 @@ namespace BeastBreaker.Data
         {
             Strength,
             Weakness,
-            ConditionCapacityIncrease,
-            ConditionCapacityDecrease
+            ConditionCapacityIncrease = Strength,
+            ConditionCapacityDecrease = Weakness
         }
 
         public Type type;

@@ -31,6 +31,18 @@ namespace BeastBreaker.Tests
         }
 
         [Fact]
+        public void LeavingAnAbilityDismissesItsPopupSoTheNextHoverShowsTheAbilityAsItIsNow()
+        {
+            var play = Play.Fight(WeaponType.Hammer).Do("hover Smash");
+            Assert.Contains("your combo (0)", Assert.Single(Popups()).impactDescription.textField.text);
+
+            play.Do("press 10", "aim 30", "fire", "frames 60");
+            Assert.Empty(Popups());
+            play.Do("hover Smash");
+            Assert.Contains("your combo (<color=#4CD94C>1</color>)", Assert.Single(Popups()).impactDescription.textField.text);
+        }
+
+        [Fact]
         public void AnAbilityLinkSummonsANestedPopupAndAStatusLinkOnlyWarns()
         {
             // The stand-in cannot lay out glyphs, so the link under the pointer is handed to the popup's handler.

@@ -204,22 +204,18 @@ namespace BeastBreaker.Tests
         }
 
         [Fact]
-        public void ConditionCapacityIsTheLevelRaisedOrLoweredByModifiers()
+        public void TestSetupsStrongAndWeakConditionsRaiseOrLowerTheirCapacityFromTheLevel()
         {
-            Play.Open();
-            BeastIdentity identity = BattleScene.beasts[0];
-            var beast = identity.battlePrefab.InstantiateAsync().Task.Result.GetComponent<Beast>();
-            beast.stats = new BeastStats(identity, 10);
-            Modify(beast, BeastModifier.Type.ConditionCapacityIncrease, Condition.Anger, Condition.Slow);
-            Modify(beast, BeastModifier.Type.ConditionCapacityDecrease, Condition.Scar, Condition.Slow);
-            Modify(beast, BeastModifier.Type.Weakness, Condition.Stun);
+            var play = Play.Fight(WeaponType.Sword, options =>
+            {
+                options.strongVs.AddRange(new[] { Condition.Anger, Condition.Slow });
+                options.weakVs.AddRange(new[] { Condition.Scar, Condition.Slow });
+            });
 
-            beast.Setup();
-
-            Assert.Equal(13, beast.GetConditionBuildup(Condition.Anger).max);
-            Assert.Equal(7, beast.GetConditionBuildup(Condition.Scar).max);
-            Assert.Equal(13, beast.GetConditionBuildup(Condition.Slow).max);
-            Assert.Equal(10, beast.GetConditionBuildup(Condition.Stun).max);
+            Assert.Equal(9, play.beast.GetConditionBuildup(Condition.Anger).max);
+            Assert.Equal(5, play.beast.GetConditionBuildup(Condition.Scar).max);
+            Assert.Equal(9, play.beast.GetConditionBuildup(Condition.Slow).max);
+            Assert.Equal(7, play.beast.GetConditionBuildup(Condition.Stun).max);
         }
 
         [Fact]
@@ -249,12 +245,6 @@ namespace BeastBreaker.Tests
         {
             return play.Do("key BackQuote", "click Set Beast Condition", $"click {condition}", $"type {amount}",
                 "key BackQuote");
-        }
-
-        private static void Modify(Beast beast, BeastModifier.Type type, params Condition[] conditions)
-        {
-            beast.stats.modifiers.AddRange(
-                conditions.Select(condition => new BeastModifier { type = type, conditionType = condition }));
         }
 
         private static Play UseTool(Play play, string tool, params string[] clicks)

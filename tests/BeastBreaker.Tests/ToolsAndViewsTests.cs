@@ -231,7 +231,8 @@ namespace BeastBreaker.Tests
             Assert.Equal("Acid Pool", shown.title.text);
             Assert.Matches("deals <color=#\\w+>3</color> damage", shown.description.textField.text);
             view.OnPointerExit(null);
-            Assert.False(shown.gameObject.activeSelf);
+            play.Do("frames 1");
+            Assert.True(shown == null);
         }
 
         [Fact]

@@ -1,5 +1,6 @@
 // Stand-in for the maker's framework Vo (not published): HoverPopup, a popup that is attached beside or above a
-// point, shown by Summon and hidden by Dismiss; while attached it follows the point.
+// point, shown by Summon and destroyed by Dismiss (its callers make a new one
+// for the next hover); while attached it follows the point.
 using UnityEngine;
 
 namespace Vo
@@ -30,7 +31,7 @@ namespace Vo
 
         public void Dismiss()
         {
-            gameObject.SetActive(false);
+            Destroy(gameObject);
         }
 
         private void LateUpdate()

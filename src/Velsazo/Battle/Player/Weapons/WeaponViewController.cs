@@ -11,6 +11,7 @@ using Rewired;
 using UnityEngine;
 using UnityEngine.AddressableAssets;
 using Vo;
+using UnityEngine.Assertions;
 using UnityEngine.UI;
 using Velsazo;
 
