@@ -11,6 +11,7 @@ using BeastBreaker.Battle.Essences;
 using BeastBreaker.Battle.TileModifiers;
 using BeastBreaker.Beasts;
 using BeastBreaker.Beasts.Conditions;
+using BeastBreaker.DamageZones;
 using BeastBreaker.Data;
 using BeastBreaker.Data.Equipment;
 using BeastBreaker.DebugTools;
@@ -358,6 +359,13 @@ namespace BeastBreaker.Example.Host
             Ui.SetField(modifiers, "modifierViews", new[] { cracked });
             controller.beastTileModifiersView = modifiers;
 
+            // The damage zones' values (right column, below the modifiers), from a pool of value views.
+            RectTransform zonesRect = ui.Rect("DamageZones", controllerRect, RightX, -280f, 340f, 80f);
+            scene.damageZones = zonesRect.gameObject.AddComponent<DamageZonesView>();
+            scene.damageZones.viewPool = ui.Child("ViewPool", zonesRect).AddComponent<PrefabPool>();
+            scene.damageZones.viewPool.prefab = uiPrefabs.zoneValueView.gameObject;
+            scene.damageZones.viewPool.parent = zonesRect;
+
             // The red flash over the screen when the avatar is hurt.
             Image flash = ui.Image("DamageFlash", controllerRect, 0f, 0f, Screen.width, Screen.height, false);
             controller.damageFlashGroup = flash.gameObject.AddComponent<CanvasGroup>();
@@ -614,6 +622,7 @@ namespace BeastBreaker.Example.Host
         public HammerViewController hammer;
         public SpellbookViewController spellbook;
         public BattleDebugTools debugTools;
+        public DamageZonesView damageZones;
         public TestSetup testSetup;
         public BattleSetup battleSetup;
 

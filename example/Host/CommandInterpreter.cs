@@ -28,6 +28,8 @@ namespace BeastBreaker.Example.Host
   fire              click the left mouse button where the mouse is
   clickat <x> <y>   move the mouse over the world point (x, y) and click
   type <value>      type the value into the shown input field and click its OK button
+  zone <effect> <n> lay a damage zone (BeastAttack, Acid or Sticky, magnitude n) over the beast's current attack,
+                    as a zone system would: its value view, the attack's trigger, the avatar entering, stopping, leaving
   frames <n>        run n frames
   show              print what the views show, and the avatar's and the beast's resources
   quit              stop";
@@ -132,6 +134,9 @@ namespace BeastBreaker.Example.Host
                     break;
                 case "type":
                     settle = Type(argument);
+                    break;
+                case "zone":
+                    settle = DamageZoneCommand.Run(output, scene, argument);
                     break;
                 case "frames":
                     EngineHost.RunFrames(int.Parse(argument, CultureInfo.InvariantCulture));

@@ -1,7 +1,8 @@
 // The example host (it plays Unity's part): the UI prefab assets that the battle scene's views point at: the
 // button that ChoiceViewController and DebugToolViewController copy, the ability detail popup, the status effect
-// view, the consumable slot view and the debug tools' panel.
+// view, the consumable slot view, the damage zone value view with its popup and the debug tools' panel.
 using BeastBreaker.Battle.Consumables;
+using BeastBreaker.DamageZones;
 using BeastBreaker.DebugTools;
 using BeastBreaker.Player.Ability;
 using BeastBreaker.Player.StatusEffects;
@@ -20,6 +21,7 @@ namespace BeastBreaker.Example.Host
         public PlayerAbilityDetailView abilityDetail;
         public StatusEffectView statusEffectView;
         public ConsumableSlotView consumableSlotView;
+        public DamageZoneValueView zoneValueView;
         public DebugToolViewController debugTools;
 
         public static UiPrefabs Build()
@@ -29,6 +31,7 @@ namespace BeastBreaker.Example.Host
             prefabs.abilityDetail = BuildAbilityDetail();
             prefabs.statusEffectView = BuildStatusEffectView();
             prefabs.consumableSlotView = BuildConsumableSlotView();
+            prefabs.zoneValueView = BuildZoneValueView();
             prefabs.debugTools = BuildDebugTools(prefabs.button);
             return prefabs;
         }
@@ -110,6 +113,32 @@ namespace BeastBreaker.Example.Host
             Ui.SetField(view, "icon", icon);
             Ui.SetField(view, "usesView", uses);
             Ui.SetField(view, "button", button);
+            return view;
+        }
+
+        /// <summary>
+        /// A damage zone's value (pattern, icon, magnitude) and the detail popup it shows while hovered.
+        /// </summary>
+        private static DamageZoneValueView BuildZoneValueView()
+        {
+            Ui ui = Ui.Prefab;
+            GameObject popup = ui.Root("ZoneDetailPopup", true);
+            popup.GetComponent<RectTransform>().sizeDelta = new Vector2(360f, 120f);
+            popup.AddComponent<HoverPopup>();
+            DamageZoneDetailView detail = popup.AddComponent<DamageZoneDetailView>();
+            detail.title = ui.Text("Title", popup.transform, 0f, 40f, 360f, 40f);
+            detail.icon = ui.Image("Icon", popup.transform, -160f, 40f, 40f, 40f, false);
+            detail.description = HoverText(ui, "Description", popup.transform);
+
+            GameObject root = ui.Root("ZoneValue", true);
+            root.GetComponent<RectTransform>().sizeDelta = new Vector2(80f, 80f);
+            DamageZoneValueView view = root.AddComponent<DamageZoneValueView>();
+            view.background = root.AddComponent<Image>();
+            view.icon = ui.Image("Icon", root.transform, 0f, 0f, 60f, 60f, false);
+            view.magnitudeView = ui.ResourceView("Magnitude", root.transform, 20f, -20f, 30f, 20f, false);
+            view.magnitudeView.text.raycastTarget = false;
+            view.popupPrefab = detail;
+            view.hoverAttachPoint = root.transform;
             return view;
         }
 

@@ -176,62 +176,22 @@ namespace BeastBreaker.Tests
         }
 
         [Fact]
-        public void ZoneEffectsHurtOnTheAttackAndBurnAndStickWhenTheAvatarStops()
+        public void ZonesHurtOnTheAttackBurnAndStickWhenTheAvatarStopsAndShowTheirValue()
         {
             var play = Play.Fight(WeaponType.Sword);
-            var attack = play.beast.GetComponentInChildren<BeastAttack>(true);
-            attack.EvaluateAllOverlappingEntities();
-            Assert.Contains(play.avatar.entity, attack.overlappingEntities);
-            var zone = ScriptableObject.CreateInstance<DamageZoneDefinition>();
-            zone.effects.AddRange(new DamageZoneEffect[] { ScriptableObject.CreateInstance<BeastAttackEffect>(), ScriptableObject.CreateInstance<AcidEffect>(), ScriptableObject.CreateInstance<StickyEffect>() });
-            var value = new DamageZoneValue { def = zone, magnitude = new Resource(2) };
-            play.avatar.entity.block.SetAmount(1);
+            var avatar = play.avatar.entity;
+            avatar.block.SetAmount(1);
 
-            zone.OnTriggerAttack(attack, value);
-            zone.OnEntityEnter(play.avatar.entity, attack, value);
-            play.Do("frames 60");
-            Assert.Equal((4, 0, 2), (play.avatar.entity.health.amount, play.avatar.entity.block.amount, play.avatar.actions.amount));
+            play.Do("zone BeastAttack 2");
+            Assert.Equal((4, 0, 2), (avatar.health.amount, avatar.block.amount, play.avatar.actions.amount));
+            play.Do("zone Acid 2", "zone Sticky 1");
+            Assert.Equal((2, 1), (avatar.health.amount, play.avatar.actions.amount));
 
-            zone.OnEntityStopMove(play.avatar.entity, attack, value);
-            Assert.Equal((2, 0), (play.avatar.entity.health.amount, play.avatar.actions.amount));
-        }
-
-        [Fact]
-        public void ZoneValueViewShowsTheMagnitudeAndItsDetailPopupOnHover()
-        {
-            var play = Play.Open();
-            var zone = ScriptableObject.CreateInstance<DamageZoneDefinition>();
-            zone.name = "AcidPool";
-            zone.displayName = "Acid Pool";
-            zone.description = "Stopping here deals [magnitude] damage.";
-            var value = new DamageZoneValue { def = zone, magnitude = new Resource(2) };
-
-            GameObject popup = Ui.Prefab.Root("ZoneDetail", true);
-            popup.AddComponent<HoverPopup>();
-            var detail = popup.AddComponent<DamageZoneDetailView>();
-            detail.title = Ui.Prefab.Text("Title", popup.transform, 0f, 40f, 300f, 40f);
-            detail.icon = Ui.Prefab.Image("Icon", popup.transform, -120f, 0f, 40f, 40f);
-            detail.description = Ui.Prefab.Text("Text", popup.transform, 0f, -20f, 300f, 60f).gameObject.AddComponent<HoverText>();
-            detail.description.textField = detail.description.GetComponent<TextMeshProUGUI>();
-
-            var background = Ui.Scene.Image("Zone", BattleScene.current.canvas.transform, 0f, 0f, 80f, 80f);
-            var view = background.gameObject.AddComponent<DamageZoneValueView>();
-            view.background = background;
-            view.icon = Ui.Scene.Image("Icon", view.transform, 0f, 0f, 60f, 60f);
-            view.magnitudeView = Ui.Scene.ResourceView("Magnitude", view.transform, 20f, -20f, 30f, 20f);
-            view.popupPrefab = detail;
-            view.hoverAttachPoint = view.transform;
-
-            view.SetValue(value);
-            value.magnitude.Gain(1);
-            Assert.Equal("3", view.magnitudeView.text.text);
-
-            play.Do("hover AcidPool");
+            play.Do("hover AcidZone");
             var shown = BattleScene.current.canvas.GetComponentInChildren<DamageZoneDetailView>();
-            Assert.Equal("Acid Pool", shown.title.text);
-            Assert.Matches("deals <color=#\\w+>3</color> damage", shown.description.textField.text);
-            view.OnPointerExit(null);
-            play.Do("frames 1");
+            Assert.Equal("Acid Zone", shown.title.text);
+            Assert.Matches("deals <color=#\\w+>2</color> damage", shown.description.textField.text);
+            play.Do("aim 0");
             Assert.True(shown == null);
         }
 
