@@ -23,13 +23,15 @@ namespace BeastBreaker.Example.Host
   choose <label>    the same as click (for the option of a choice)
   press <action>    press a Rewired action: 2 select, 3 cancel, 6-9 up/right/left/down, 10-13 abilities 1-4, 14 end turn
   key <KeyCode>     press a key, e.g. key BackQuote (opens the debug tools)
-  hover <label>     move the mouse over a view showing that text or named so (an ability's details popup)
+  hover <label>     move the mouse over a view showing that text or named so (an ability's details popup),
+                    or else onto a shown link with that text (an ability or status effect named in the popup)
   aim <degrees>     move the mouse to the screen point at that angle from the avatar (0 = right, 90 = up)
   fire              click the left mouse button where the mouse is
   clickat <x> <y>   move the mouse over the world point (x, y) and click
   type <value>      type the value into the shown input field and click its OK button
   frames <n>        run n frames
-  show              print what the views show, and the avatar's and the beast's resources
+  show              print what the views show, what the aim view draws while aiming, and the avatar's and the
+                    beast's resources
   quit              stop";
 
         /// <summary>
@@ -382,8 +384,7 @@ namespace BeastBreaker.Example.Host
                 .FirstOrDefault(behaviour => behaviour is IPointerEnterHandler && behaviour.isActiveAndEnabled && ShowsLabel(behaviour, label));
             if (target == null)
             {
-                output.WriteLine($"  nothing that can be hovered shows '{label}'");
-                return false;
+                return HoverLink(label);
             }
 
             var pointer = new PointerEventData(EventSystem.current);
@@ -404,6 +405,35 @@ namespace BeastBreaker.Example.Host
                 handler.OnPointerEnter(pointer);
             }
 
+            return true;
+        }
+
+        /// <summary>
+        /// Moves the mouse onto the first character of a shown link with that text and gives its text the
+        /// pointer-enter; the text's own Update then finds the link under the mouse. The view hovered before keeps
+        /// the pointer: the link lies in the popup it opened.
+        /// </summary>
+        private bool HoverLink(string label)
+        {
+            TMP_Text text = scene?.canvas?.GetComponentsInChildren<TMP_Text>()
+                .FirstOrDefault(candidate => candidate.textInfo.linkInfo.Any(link => Matches(link.GetLinkText(), label)));
+            if (text == null)
+            {
+                output.WriteLine($"  nothing that can be hovered shows '{label}'");
+                return false;
+            }
+
+            TMP_LinkInfo hoveredLink = text.textInfo.linkInfo.First(link => Matches(link.GetLinkText(), label));
+            TMP_CharacterInfo character = text.textInfo.characterInfo[hoveredLink.linkTextfirstCharacterIndex];
+            Vector2 point = text.transform.TransformPoint((character.bottomLeft + character.topRight) / 2f);
+            Input.SetMousePosition(point);
+            var pointer = new PointerEventData(EventSystem.current) { position = point };
+            foreach (IPointerEnterHandler handler in text.GetComponents<IPointerEnterHandler>())
+            {
+                handler.OnPointerEnter(pointer);
+            }
+
+            output.WriteLine(string.Format(CultureInfo.InvariantCulture, "  (mouse at {0:0}, {1:0})", point.x, point.y));
             return true;
         }
 

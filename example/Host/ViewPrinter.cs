@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Text;
 using System.Text.RegularExpressions;
 using BeastBreaker.Battle.Consumables;
@@ -40,6 +41,7 @@ namespace BeastBreaker.Example.Host
                 output.WriteLine($"  GUI: {string.Join(", ", GUI.shownButtons.Select(label => $"[{label}]"))}");
             }
 
+            PrintAim(output);
             output.WriteLine("  -- state --");
             PrintState(output, scene);
         }
@@ -194,6 +196,49 @@ namespace BeastBreaker.Example.Host
         private static string OneLine(string text)
         {
             return RichTextTag.Replace(text, "").Replace("\r", "").Replace("\n", " / ");
+        }
+
+        // ---------------------------------------------------------------------------------------------------
+        // Aim
+        // ---------------------------------------------------------------------------------------------------
+
+        /// <summary>
+        /// What each active aim view draws in the world: its shown lines, the bounce point and arrow, the no-move
+        /// marker, the steps left after the bounce and the previews of the areas of effect.
+        /// </summary>
+        private static void PrintAim(TextWriter output)
+        {
+            foreach (Player.AimView aim in Object.FindObjectsOfType<Player.AimView>())
+            {
+                output.WriteLine("  -- aim --");
+                foreach (LineRenderer line in aim.GetComponentsInChildren<LineRenderer>().Where(line => line.enabled))
+                {
+                    var points = Enumerable.Range(0, line.positionCount).Select(i => Point(line.GetPosition(i)));
+                    output.WriteLine($"  line {string.Join(" - ", points)}: {line.sharedMaterial?.name}, width {line.startWidth}");
+                }
+
+                if (aim.arrow.activeSelf)
+                {
+                    Vector3 up = aim.arrow.transform.up;
+                    output.WriteLine(string.Format(CultureInfo.InvariantCulture, "  bounce at {0}, arrow toward ({1:0.00}, {2:0.00})", Point(aim.arrow.transform.position), up.x, up.y));
+                }
+
+                if (aim.noMoveDisplay.activeSelf)
+                {
+                    output.WriteLine($"  no move at {Point(aim.noMoveDisplay.transform.position)}");
+                }
+
+                if (!string.IsNullOrEmpty(aim.remainingField.text))
+                {
+                    output.WriteLine($"  steps left: {aim.remainingField.text}");
+                }
+
+                var previews = (List<AreaOfEffect>)typeof(Player.AimView).GetField("aoePreviews", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(aim);
+                foreach (AreaOfEffect preview in previews ?? new List<AreaOfEffect>())
+                {
+                    output.WriteLine($"  AoE preview {Name(preview.transform)} at {Point(preview.transform.position)}");
+                }
+            }
         }
 
         // ---------------------------------------------------------------------------------------------------

@@ -45,17 +45,14 @@ namespace BeastBreaker.Tests
         [Fact]
         public void AnAbilityLinkSummonsANestedPopupAndAStatusLinkOnlyWarns()
         {
-            // The stand-in cannot lay out glyphs, so the link under the pointer is handed to the popup's handler.
             var play = Play.Fight(WeaponType.Bow).Do("hover Quick Shot");
             var popup = Assert.Single(Popups());
             var link = Assert.Single(popup.impactDescription.textField.textInfo.linkInfo);
             Assert.Equal(("PlayerAbilities/Splinters", "Splinters"), (link.GetLinkID(), link.GetLinkText()));
 
-            popup.impactDescription.onPointerEnterLink(link.GetLinkID());
+            play.Do("hover Splinters");
             Assert.Equal(2, Popups().Length);
-            var statusLink = popup.effectDescription.textField.textInfo.linkInfo[0];
-            popup.effectDescription.onPointerEnterLink(statusLink.GetLinkID());
-            play.Do("frames 1");
+            play.Do("hover Launch");
             Assert.Single(Popups());
             Assert.Contains("Warning: Hovered over link with unknown data type: StatusEffects/Launch", play.log);
         }

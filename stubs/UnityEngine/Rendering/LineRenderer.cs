@@ -29,6 +29,11 @@ namespace UnityEngine
             Array.Copy(positions, m_Positions, Math.Min(positions.Length, m_Positions.Length));
         }
 
+        public Vector3 GetPosition(int index)
+        {
+            return m_Positions[index];
+        }
+
         public float startWidth
         {
             get => m_StartWidth;

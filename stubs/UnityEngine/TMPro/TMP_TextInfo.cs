@@ -1,6 +1,9 @@
-// Stand-in for TMPro's TMP_TextInfo and TMP_LinkInfo (TextMesh Pro package, not available here): the links
-// (<link="id">text</link>) found in a text, with their id and text. Glyph geometry is not computed here.
+// Stand-in for TMPro's TMP_TextInfo, TMP_CharacterInfo and TMP_LinkInfo (TextMesh Pro package, not available
+// here): the links (<link="id">text</link>) found in a text, with their id and text, and a plain layout of the shown
+// characters in the text's local space: fixed-size cells from the rect's top left, a new line at '\n' or where the
+// next cell would pass the rect's width.
 using System.Collections.Generic;
+using UnityEngine;
 
 namespace TMPro
 {
@@ -9,18 +12,49 @@ namespace TMPro
         public TMP_Text textComponent;
         public int linkCount;
         public TMP_LinkInfo[] linkInfo;
+        public TMP_CharacterInfo[] characterInfo;
+
+        private const float CharacterWidth = 10f;
+        private const float LineHeight = 20f;
 
         public TMP_TextInfo(TMP_Text textComponent, string text)
         {
             this.textComponent = textComponent;
-            List<TMP_LinkInfo> links = ParseLinks(textComponent, text ?? "");
+            System.Text.StringBuilder shown = new System.Text.StringBuilder();
+            List<TMP_LinkInfo> links = ParseLinks(textComponent, text ?? "", shown);
             linkCount = links.Count;
             linkInfo = links.ToArray();
+            RectTransform rectTransform = textComponent.rectTransform;
+            characterInfo = Layout(shown.ToString(), rectTransform != null ? rectTransform.rect : default);
+        }
+
+        private static TMP_CharacterInfo[] Layout(string shown, Rect rect)
+        {
+            TMP_CharacterInfo[] characters = new TMP_CharacterInfo[shown.Length];
+            int column = 0;
+            int line = 0;
+            for (int i = 0; i < shown.Length; i++)
+            {
+                if (column > 0 && (column + 1) * CharacterWidth > rect.width)
+                {
+                    column = 0;
+                    line++;
+                }
+                characters[i].bottomLeft = new Vector3(rect.xMin + column * CharacterWidth, rect.yMax - (line + 1) * LineHeight, 0f);
+                characters[i].topRight = characters[i].bottomLeft + new Vector3(CharacterWidth, LineHeight, 0f);
+                column++;
+                if (shown[i] == '\n')
+                {
+                    column = 0;
+                    line++;
+                }
+            }
+            return characters;
         }
 
         // Reads each <link=id> or <link="id"> ... </link>; character indices count only the characters that are
-        // shown (rich text tags excluded), as TextMesh Pro counts them.
-        private static List<TMP_LinkInfo> ParseLinks(TMP_Text component, string text)
+        // shown (rich text tags excluded), as TextMesh Pro counts them; the shown characters go to shown.
+        private static List<TMP_LinkInfo> ParseLinks(TMP_Text component, string text, System.Text.StringBuilder shown)
         {
             List<TMP_LinkInfo> links = new List<TMP_LinkInfo>();
             int visibleIndex = 0;
@@ -66,6 +100,7 @@ namespace TMPro
                         }
                     }
                 }
+                shown.Append(text[i]);
                 visibleIndex++;
                 i++;
             }
@@ -143,6 +178,12 @@ namespace TMPro
                     return tag.StartsWith("#");
             }
         }
+    }
+
+    public struct TMP_CharacterInfo
+    {
+        public Vector3 bottomLeft;
+        public Vector3 topRight;
     }
 
     public struct TMP_LinkInfo

@@ -43,7 +43,10 @@ namespace Vo
         {
             if (attachPoint != null)
             {
-                transform.position = attachPoint.position;
+                // The popup's bottom edge (TopAttach) or left edge (SideAttach) rests on the point.
+                Rect rect = transform is RectTransform rectTransform ? rectTransform.rect : default;
+                Vector3 offset = attachDirection == AttachDirection.TopAttach ? new Vector3(0f, rect.height / 2f, 0f) : new Vector3(rect.width / 2f, 0f, 0f);
+                transform.position = attachPoint.position + offset;
             }
         }
     }
