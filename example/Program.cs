@@ -34,6 +34,17 @@ namespace BeastBreaker.Example
                 return 0;
             }
 
+            if (options.scalePreview.Count > 0)
+            {
+                ScalePreviewStart.Run(options, Console.Out);
+                return 0;
+            }
+
+            if (options.menu)
+            {
+                return Run(MenuStart.Open(Console.Out));
+            }
+
             BattleScene.Build(options);
             try
             {
@@ -47,7 +58,12 @@ namespace BeastBreaker.Example
 
             BattleScene.Open();
 
-            var interpreter = new CommandInterpreter(Console.Out);
+            return Run(new CommandInterpreter(Console.Out));
+        }
+
+        // Reads the typed commands, one a line, until the input ends or the interpreter is finished.
+        private static int Run(CommandInterpreter interpreter)
+        {
             interpreter.Begin();
 
             string line;

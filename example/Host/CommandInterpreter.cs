@@ -43,13 +43,16 @@ namespace BeastBreaker.Example.Host
         public const int MinFrames = 3;
 
         private readonly TextWriter output;
+        private readonly System.Func<string> status;
         private GameObject hovered;
 
         public bool isFinished { get; private set; }
 
-        public CommandInterpreter(TextWriter output)
+        /// <param name="status">what to print after a command's frames (default: what the battle scene waits for)</param>
+        public CommandInterpreter(TextWriter output, System.Func<string> status = null)
         {
             this.output = output;
+            this.status = status ?? WaitingFor;
         }
 
         private static BattleSceneObjects scene => BattleScene.current;
@@ -175,7 +178,7 @@ namespace BeastBreaker.Example.Host
 
             if (!CheckFightOver())
             {
-                output.WriteLine($"  ({WaitingFor()})");
+                output.WriteLine($"  ({status()})");
             }
         }
 

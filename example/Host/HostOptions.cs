@@ -25,6 +25,9 @@ namespace BeastBreaker.Example.Host
   --battle-setup           start through SceneTransitioner and BattleSetup.OnReceivedData, with:
       --weapon <weapon>    the selected weapon and its equipment (default Sword)
       --player-started     the player started the fight (charge bonus)
+  --scale-preview <name>   instead of a fight: a ScalePatternGenerator with this pattern enabled (Single, Grid, Hex,
+                           Circles, PenroseP3, or None; may repeat) runs ""Show Preview"" and prints its scales
+  --menu                   instead of a fight: a ButtonList and a SelectionGroup to move through with press 2, 3, 6-9
   --help                   this text";
 
         public string beast;
@@ -39,6 +42,8 @@ namespace BeastBreaker.Example.Host
         public bool battleSetup;
         public WeaponType weapon = WeaponType.Sword;
         public bool playerStarted;
+        public List<string> scalePreview = new List<string>();
+        public bool menu;
         public bool help;
 
         public static HostOptions Parse(IList<string> args)
@@ -84,6 +89,12 @@ namespace BeastBreaker.Example.Host
                         break;
                     case "--player-started":
                         options.playerStarted = true;
+                        break;
+                    case "--scale-preview":
+                        options.scalePreview.Add(ScalePreviewStart.Pattern(Value(args, ref i)));
+                        break;
+                    case "--menu":
+                        options.menu = true;
                         break;
                     case "--help":
                     case "-h":

@@ -1,5 +1,7 @@
 using System;
+using System.IO;
 using System.Linq;
+using BeastBreaker.Example.Host;
 using BeastBreaker.UI;
 using Rewired;
 using UnityEngine;
@@ -92,6 +94,25 @@ namespace BeastBreaker.Tests
             Focus(list);
 
             Assert.Equal(new[] { 1, 4, 5, 5, 2, 2, 1, 0, 0, 3 }, Press(list, 7, 9, 7, 7, 6, 6, 8, 8, 8, 9));
+        }
+
+        [Fact]
+        public void TheMenuStartMovesPastTheDisabledButtonOpensTheGridAndCancelsBackToTheList()
+        {
+            EngineHost.Reset();
+            var output = new StringWriter();
+            CommandInterpreter menu = MenuStart.Open(output);
+            menu.Begin();
+            foreach (string line in new[] { "press 9", "press 2", "press 7", "press 9", "press 3" })
+            {
+                menu.Execute(line);
+            }
+
+            Assert.Equal(new[] { "list: Fight; grid: -; clicked: -", "list: Equipment; grid: -; clicked: -",
+                "list: -; grid: Sword; clicked: Equipment", "list: -; grid: Bow; clicked: -",
+                "list: -; grid: Spellbook; clicked: -", "list: Equipment; grid: -; clicked: -" },
+                output.ToString().Split('\n').Where(line => line.StartsWith("  (")).Select(line => line.Trim().Trim('(', ')')));
+            ButtonList.pendingFocusList = null;
         }
 
         [Fact]

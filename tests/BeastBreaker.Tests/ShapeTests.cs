@@ -1,9 +1,12 @@
+using System;
+using System.IO;
 using System.Linq;
 using BeastBreaker.Beasts;
 using BeastBreaker.Beasts.Parts;
 using BeastBreaker.Beasts.ScalePattern;
 using BeastBreaker.Beasts.Tiles;
 using BeastBreaker.Data;
+using BeastBreaker.Example.Host;
 using UnityEngine;
 using Vo;
 using Xunit;
@@ -47,6 +50,21 @@ namespace BeastBreaker.Tests
                 Assert.True(scales.Length > 4, pattern);
                 Assert.All(scales, scale => Assert.True(Mathf.Abs(scale.localPosition.x) <= 100f, pattern));
             }
+        }
+
+        [Fact]
+        public void TheScalePreviewStartPrintsTheScalesOfTheEnabledPatternOrTheCodesError()
+        {
+            EngineHost.Reset();
+            var output = new StringWriter();
+            Console.SetOut(output);
+
+            ScalePreviewStart.Run(HostOptions.Parse(new[] { "--scale-preview", "Hex" }), output);
+            ScalePreviewStart.Run(HostOptions.Parse(new[] { "--scale-preview", "None" }), output);
+
+            Assert.Equal(32, output.ToString().Split("  Scale [").Length - 1);
+            Assert.Contains("Scale [31]: centre (0, -173), collider area 7108", output.ToString());
+            Assert.EndsWith("Error: Generate Shape Failure: No available scale patterns", output.ToString().Trim());
         }
 
         [Fact]
