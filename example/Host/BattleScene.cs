@@ -1,10 +1,11 @@
 // The example host (it plays Unity's part): the battle scene. Unity would load it from the scene asset; here
-// BattleScene.Build makes the prefabs (the beasts', the player's and the UI's) and registers a builder under the
-// battle scene's name, which SceneManager.LoadScene runs: it makes the scene's objects, sets their fields as the
-// scene asset would hold them, and activates them.
+// BattleScene.Build makes the prefabs (the beasts', the player's, the UI's and the arena backgrounds') and registers
+// a builder under the battle scene's name, which SceneManager.LoadScene runs: it makes the scene's objects, sets
+// their fields as the scene asset would hold them, and activates them.
 using System.Linq;
 using BeastBreaker.AssetManagement;
 using BeastBreaker.Arenas;
+using BeastBreaker.Arenas.Background;
 using BeastBreaker.Battle;
 using BeastBreaker.Battle.Consumables;
 using BeastBreaker.Battle.Essences;
@@ -47,6 +48,7 @@ namespace BeastBreaker.Example.Host
 
         public static HostOptions options { get; private set; }
         public static BeastIdentity[] beasts { get; private set; }
+        public static ArenaBackground[] arenaBackgrounds { get; private set; }
         public static UiPrefabs uiPrefabs { get; private set; }
 
         /// <summary>
@@ -73,9 +75,11 @@ namespace BeastBreaker.Example.Host
                 Random.InitState(options.seed.Value);
             }
 
-            beasts = BeastPrefabs.Build();
+            // The player's first: a beast part's PickupDropper points at the shard pickup.
             PlayerPrefabs.Build();
+            beasts = BeastPrefabs.Build();
             uiPrefabs = UiPrefabs.Build();
+            arenaBackgrounds = ArenaBackgroundPrefabs.Build();
 
             EngineHost.RegisterScene(sceneName, BuildScene);
         }
@@ -205,6 +209,10 @@ namespace BeastBreaker.Example.Host
             scene.arena.rightWall = Wall("RightWall", arenaObject.transform);
             scene.fightManager.arena = scene.arena;
 
+            // The arena's background: the spawner puts one of the backgrounds under it when it wakes.
+            GameObject backgroundObject = ui.Root("ArenaBackgroundSpawner", false);
+            backgroundObject.AddComponent<ArenaBackgroundSpawner>().backgrounds = arenaBackgrounds;
+
             scene.gameManager.fightManager = scene.fightManager;
             scene.gameManager.worldCamera = scene.camera;
 
@@ -275,6 +283,7 @@ namespace BeastBreaker.Example.Host
             stampObject.SetActive(true);
             eventSystemObject.SetActive(true);
             fightManagerObject.SetActive(true);
+            backgroundObject.SetActive(true);
             canvasObject.SetActive(true);
             testSetupObject.SetActive(true);
             battleSetupObject.SetActive(true);

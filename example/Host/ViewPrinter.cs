@@ -1,12 +1,13 @@
 // The example host (it plays Unity's part): the screen. Nothing is drawn, so `show` prints what the views would
-// show (their texts, icons and buttons, view by view), then the avatar's and the beast's resources as the game
-// holds them.
+// show (their texts, icons and buttons, view by view) and where the arena background's sprites are, then the
+// avatar's and the beast's resources as the game holds them.
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text;
 using System.Text.RegularExpressions;
+using BeastBreaker.Arenas.Background;
 using BeastBreaker.Battle.Consumables;
 using BeastBreaker.Beasts;
 using BeastBreaker.Beasts.Parts;
@@ -39,6 +40,11 @@ namespace BeastBreaker.Example.Host
             {
                 output.WriteLine($"  GUI: {string.Join(", ", GUI.shownButtons.Select(label => $"[{label}]"))}");
             }
+
+            // The arena's background, behind the playfield: where its sprites have scrolled to.
+            var backgroundSprites = Object.FindObjectsOfType<ArenaBackgroundSpriteView>()
+                .Select(view => $"{view.GetComponent<SpriteRenderer>().sprite.name} at {Point(view.transform.position)}");
+            output.WriteLine($"  background: {string.Join(", ", backgroundSprites)}");
 
             output.WriteLine("  -- state --");
             PrintState(output, scene);

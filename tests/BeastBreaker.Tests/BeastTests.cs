@@ -223,17 +223,29 @@ namespace BeastBreaker.Tests
         {
             var play = Play.Fight(WeaponType.Dagger);
             var daggers = play.avatar.weapon.playerAbilities.OfType<DaggerAbility>().First().count;
-            UseTool(play, "Move Avatar", "clickat -700 175").Do("press 10", "aim 0", "fire");
+            UseTool(play, "Move Avatar", "clickat 700 175").Do("press 10", "aim 180", "fire");
             Assert.NotEmpty(Object.FindObjectsOfType<ShardPickup>());
             Assert.Equal(2, (int)daggers);
             int charge = play.avatar.charge;
 
-            play.Do("press 11", "aim 0", "fire", "frames 60");
+            play.Do("press 11", "aim 180", "fire", "frames 60");
 
             Assert.Empty(Object.FindObjectsOfType<ShardPickup>());
             Assert.Contains("Dagger collected!", play.log);
             Assert.Equal(3, (int)daggers);
             Assert.Equal(charge - 20 + 10, (int)play.avatar.charge);
+        }
+
+        [Fact]
+        public void TheToeScalesPickupDropperDropsAShardWhenItDiesAndTheMovingAvatarCollectsIt()
+        {
+            var play = UseTool(Play.Fight(WeaponType.Sword), "Kill Beast Tile", "clickat 0 -480");
+            Assert.Single(Object.FindObjectsOfType<ShardPickup>());
+
+            UseTool(play, "Move Avatar", "clickat -300 -480").Do("press 10", "aim 0", "fire", "frames 60");
+
+            Assert.Empty(Object.FindObjectsOfType<ShardPickup>());
+            Assert.Contains("Shard collected!", play.log);
         }
 
         private static BeastPart Part(Play play, string name)

@@ -32,28 +32,34 @@ namespace BeastBreaker.Tests
         }
 
         [Fact]
-        public void AMeteorSpawnsItsAoeAtTheFirstBounceEveryBounceEachStepIntervalAlongTheMoveOrAtItsEnd()
+        public void EachAoeBehaviourOfTheSpellsAndTheBombSpawnsItsAoeWhereItsRuleSays()
         {
-            var (path, spawns, _) = Meteor(AoeBehavior.FirstBounce);
-            Assert.Equal(2, path.impacts.Count);
+            var play = Play.Fight(WeaponType.Spellbook).Do("key BackQuote", "click Set Avatar Charge", "type 200",
+                "key BackQuote");
+
+            var (_, spawns, riding) = Shot(play, "press 12", 90); // Mend's ward (Constant)
+            Assert.Empty(spawns);
+            Assert.Equal(3, riding);
+
+            (_, spawns, _) = Shot(play, "press 13", 270); // Focus, every 2 steps (StepInterval)
+            Assert.Equal(new[] { 2, 4 }, spawns.Select(spawn => spawn.steps));
+
+            // Blink (which reshuffles the spread to Trigon and Meteor) into the arena's bottom-left corner, then
+            // each shot bounces off both walls there.
+            play.Do("press 11", "aim 225", "fire");
+            (var path, spawns, _) = Shot(play, "press 10", 225); // Arcane Bolt (FirstBounce)
+            Assert.True(path.impacts.Count >= 2);
             Assert.Equal(new[] { 1 }, spawns.Select(spawn => spawn.impacts));
             Assert.Equal((Vector2)spawns[0].at, path.impacts[0].pos);
 
-            (path, spawns, _) = Meteor(AoeBehavior.EveryBounce);
+            (path, spawns, _) = Shot(play, "click Meteor", 225); // EveryBounce
             Assert.Equal(new[] { 1, 2 }, spawns.Select(spawn => spawn.impacts));
             Assert.Equal(path.impacts.Select(impact => impact.pos), spawns.Select(spawn => (Vector2)spawn.at));
 
-            (_, spawns, _) = Meteor(AoeBehavior.StepInterval);
-            Assert.Equal(new[] { 2, 4, 6 }, spawns.Select(spawn => spawn.steps));
-
-            (path, spawns, _) = Meteor(AoeBehavior.EndOfMove);
+            (path, spawns, _) = Shot(play, "click ConsumableSlot", 225); // the Fire Bomb (EndOfMove)
             var last = Assert.Single(spawns);
             Assert.True(last.done);
             Assert.Equal(path.end, (Vector2)last.at);
-
-            (_, spawns, var riding) = Meteor(AoeBehavior.Constant);
-            Assert.Empty(spawns);
-            Assert.Equal(6, riding);
         }
 
         // The brow is a line from x -170 to 170 at y 480; a slash moves 5 steps of 100.
@@ -63,31 +69,28 @@ namespace BeastBreaker.Tests
                 .Do("key BackQuote", "click Move Avatar", $"clickat {point}", "key BackQuote", "press 10", aim, "fire");
         }
 
-        // Blink (which reshuffles the spread to Trigon and Meteor) into the arena's bottom-left corner, then a
-        // meteor of this behaviour (every 2 steps for StepInterval) bounces off both walls there in its 6 steps.
+        // Picks an ability, then fires the shot it readied at this angle: its path, each AoE it spawned (steps moved,
+        // impacts so far, move done, where) and the steps on which an AoE rode along at its centre.
         private static (MovePath path, List<(int steps, int impacts, bool done, Vector3 at)> spawns, int riding)
-            Meteor(AoeBehavior behavior)
+            Shot(Play play, string pick, int angle)
         {
-            var play = Play.Fight(WeaponType.Spellbook).Do("press 11", "aim 225", "fire", "click Meteor");
-            Projectile bolt = play.avatar.loadedProjectiles.Single();
-            bolt.aoeData.behavior = behavior;
-            bolt.aoeData.stepInterval = 2;
+            Projectile shot = play.Do(pick).avatar.loadedProjectiles.Single();
             var spawns = new List<(int steps, int impacts, bool done, Vector3 at)>();
             var riding = 0;
-            bolt.onAoeSpawn += (shot, aoe) =>
+            shot.onAoeSpawn += (moving, aoe) =>
             {
-                spawns.Add((shot.stepsMoved, shot.movePath.impacts.Count, shot.movePath.isCompleted,
+                spawns.Add((moving.stepsMoved, moving.movePath.impacts.Count, moving.movePath.isCompleted,
                     aoe.transform.position));
             };
-            bolt.onTakeStep += (shot, steps, path) =>
+            shot.onTakeStep += (moving, steps, path) =>
             {
-                AreaOfEffect overlay = shot.GetComponentInChildren<AreaOfEffect>();
-                riding += overlay != null && overlay.transform.position == shot.transform.position ? 1 : 0;
+                AreaOfEffect overlay = moving.GetComponentInChildren<AreaOfEffect>();
+                riding += overlay != null && overlay.transform.position == moving.transform.position ? 1 : 0;
             };
 
             MovePath path = null;
-            bolt.onEndMove += (shot, move) => { path = move; };
-            play.Do("aim 225", "fire");
+            shot.onEndMove += (moving, move) => { path = move; };
+            play.Do($"aim {angle}", "fire");
             return (path, spawns, riding);
         }
     }

@@ -120,7 +120,7 @@ namespace BeastBreaker.Tests
 
             play.Do("press 10", "aim 30", "fire");
             Assert.Equal(40, play.avatar.charge.amount);
-            for (int turn = 0; turn < 4; turn++)
+            for (int turn = 0; turn < 5; turn++)
             {
                 int first = spells.IndexOf(views[2].ability);
                 Assert.Same(spells[first + 1], views[3].ability);

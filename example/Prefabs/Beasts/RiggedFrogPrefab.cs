@@ -2,14 +2,16 @@
 // RiggedFrogBrain. Its body bone holds the body core (a vital) in a ring of six hexagonal scales under a brow
 // barrier (a grindable line tile: a shot that glances off it slides along it); the linked leg bone holds the leg
 // core (a vital, and the kicking part), a thorned knee spike (breakable), a curved foot scale (path tile) and a toe
-// scale. Each turn it plans "Back Kick": the trigger "Play Back Kick Animation" plays the clip that sets up, strikes
-// the "Back Kick" zone along the arena's bottom and resolves.
+// scale, which drops a shard when it dies. Each turn it plans "Back Kick": the trigger "Play Back Kick Animation"
+// plays the clip that sets up, strikes the "Back Kick" zone along the arena's bottom and resolves.
 using BeastBreaker.Beasts;
 using BeastBreaker.Beasts.Brains;
 using BeastBreaker.Beasts.Parts;
 using BeastBreaker.Beasts.Tiles;
 using BeastBreaker.Data;
+using BeastBreaker.Pickups;
 using UnityEngine;
+using Vo;
 
 namespace BeastBreaker.Example
 {
@@ -55,7 +57,13 @@ namespace BeastBreaker.Example
             builder.Scale(builder.Path("Foot Scale", legBone.transform, new Vector2(185f, 0f),
                 new Vector3(-60f, -50f), new Vector3(-60f, 50f), new Vector3(70f, 50f), new Vector3(60f, -70f, 30f)),
                 2);
-            builder.Scale(builder.Polygon("Toe Scale", legBone.transform, new Vector2(0f, -150f), 6, 60f), 2);
+            BeastScale toe = builder.Scale(builder.Polygon("Toe Scale", legBone.transform, new Vector2(0f, -150f), 6,
+                60f), 2);
+
+            // The toe scale drops a shard where it dies.
+            PickupDropper dropper = toe.gameObject.AddComponent<PickupDropper>();
+            dropper.prefab = (GameObject)EngineHost.GetAsset(PlayerPrefabs.ShardKey);
+            dropper.scatterDistance = new FloatRange(50f, 100f);
 
             // The kick sweeps the bottom of the arena, behind the frog.
             BeastAttack kick = builder.Attack(AttackName, null, BeastPrefabBuilder.Rect(-1450f, -1180f, 1450f, -640f),

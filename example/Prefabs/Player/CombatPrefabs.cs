@@ -54,7 +54,7 @@ namespace BeastBreaker.Example
             GameObject root = EngineHost.CreatePrefab(name);
             T status = root.AddComponent<T>();
             status.displayName = displayName;
-            status.icon = null;
+            status.icon = BlankSprite.Create(displayName);
             status.duplicateBehavior = duplicateBehavior;
             status.effectType = StatusEffect.EffectType.Positive;
             kit.statusEffects[name] = status;
@@ -62,7 +62,7 @@ namespace BeastBreaker.Example
             return status;
         }
 
-        // The shard that ScavengeEffect scatters (through PickupDropper.SpawnPickups) and the avatar collects.
+        // The shard that ScavengeEffect and the frog's toe scale's PickupDropper scatter and the avatar collects.
         private static void BuildPickups(Kit kit)
         {
             GameObject root = EngineHost.CreatePrefab("Shard");
@@ -76,7 +76,7 @@ namespace BeastBreaker.Example
             shard.attractDuration = 0.4f;
             AddSprite("Crystal", root.transform, new Color(0.5f, 0.9f, 1f), 40f);
             kit.shardPickup = root;
-            EngineHost.RegisterAsset("Assets/Battle/Pickups/Shard.prefab", root);
+            EngineHost.RegisterAsset(ShardKey, root);
         }
 
         private static void BuildAreasOfEffect(Kit kit)
@@ -87,6 +87,10 @@ namespace BeastBreaker.Example
             kit.explosionAoe = BuildCircleAoe("EssenceExplosion", 150f, 0.1f, new Color(1f, 0.5f, 0f, 0.5f));
             kit.strongExplosionAoe = BuildCircleAoe("EssenceExplosionStrong", 230f, 0.1f, new Color(1f, 0.4f, 0f, 0.6f));
             kit.trigonAoe = BuildTrigonAoe();
+
+            // The ward rides along with the avatar (AoeBehavior.Constant): it reports each part as it comes in reach.
+            kit.wardAoe = BuildCircleAoe("Ward", 120f, 0f, new Color(0.4f, 0.85f, 0.5f, 0.4f));
+            kit.wardAoe.isOneShot = false;
         }
 
         // A one-shot circle that reports the beast parts inside it on its first update and dies after flashTime.

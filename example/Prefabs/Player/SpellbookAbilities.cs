@@ -26,12 +26,17 @@ namespace BeastBreaker.Example
             SpellbookAbility ability = NewAbility<SpellbookAbility>("Spellbook", "Arcane Bolt",
                 AbilityMovementType.Projectile, 10, 8, new Color(0.5f, 0.35f, 0.9f),
                 "Damage builds up Weakness.",
-                "A bolt flies [steps] steps, dealing [damage] damage to what it hits.");
+                "A bolt flies [steps] steps, dealing [damage] damage to what it hits; at its first bounce it bursts " +
+                "for 1 damage to each part in reach.");
             SetProjectiles(ability, kit.bolt, ProjectileRepeatMode.Fixed, 1, ProjectileAngleShape.None, 0f, 0f);
+            SetAoe(ability, kit.blastAoe, AoeBehavior.FirstBounce);
 
             GameObject onImpact = AddEvent<ProjectileImpactEvent>(ability, "OnImpact");
             AddEffect<DamageEffect>(onImpact, "Damage").baseDamage = 2;
             AddEffect<ApplyEssenceEffect>(onImpact, "Essence");
+
+            GameObject onAoeOverlap = AddEvent<ProjectileAoeOverlapEvent>(ability, "OnAoeOverlap");
+            AddEffect<DamageEffect>(onAoeOverlap, "BurstDamage").baseDamage = 1;
 
             GameObject onDealtDamage = AddEvent<DealtDamageEvent>(ability, "OnDealtDamage");
             BuildupConditionEffect weakness = AddEffect<BuildupConditionEffect>(onDealtDamage, "Weakness");
@@ -104,10 +109,15 @@ namespace BeastBreaker.Example
             SpellbookAbility ability = NewAbility<SpellbookAbility>("Spellbook", "Mend", AbilityMovementType.Player,
                 10, 3, new Color(0.4f, 0.85f, 0.5f),
                 "Heal 1 and be |S:Invulnerable| while you move. Afterwards gain 2 |S:Vigor|.",
-                "Move [steps] steps, dealing [damage] damage to what you hit.");
+                "Move [steps] steps, dealing [damage] damage to what you hit; a ward around you deals 1 damage to " +
+                "each part it touches.");
+            SetAoe(ability, kit.wardAoe, AoeBehavior.Constant);
 
             GameObject onImpact = AddEvent<ProjectileImpactEvent>(ability, "OnImpact");
             AddEffect<DamageEffect>(onImpact, "Damage").baseDamage = 1;
+
+            GameObject onAoeOverlap = AddEvent<ProjectileAoeOverlapEvent>(ability, "OnAoeOverlap");
+            AddEffect<DamageEffect>(onAoeOverlap, "WardDamage").baseDamage = 1;
 
             GameObject onStart = AddEvent<AbilityStartEvent>(ability, "OnStart");
             AddEffect<GainHealthEffect>(onStart, "Heal").healthGain = 1;
@@ -130,7 +140,9 @@ namespace BeastBreaker.Example
             SpellbookAbility ability = NewAbility<SpellbookAbility>("Spellbook", "Focus", AbilityMovementType.Player,
                 10, 4, new Color(0.8f, 0.4f, 0.8f),
                 "Afterwards gain |S:Concentration|: your next spell costs no charge. Hitting a core gives 1 |S:Strength|.",
-                "Move [steps] steps, dealing [damage] damage to what you hit.");
+                "Move [steps] steps, dealing [damage] damage to what you hit; every 2 steps a pulse deals 1 damage " +
+                "to each part in reach.");
+            SetAoe(ability, kit.blastAoe, AoeBehavior.StepInterval, 2);
 
             GameObject onImpact = AddEvent<ProjectileImpactEvent>(ability, "OnImpact");
             AddEffect<DamageEffect>(onImpact, "Damage").baseDamage = 1;
@@ -143,6 +155,9 @@ namespace BeastBreaker.Example
             ApplyPlayerStatusEffect concentration = AddEffect<ApplyPlayerStatusEffect>(onEnd, "Concentration");
             concentration.statusEffectPrefab = kit.statusEffects["Concentration"];
             concentration.value = 1;
+
+            GameObject onAoeOverlap = AddEvent<ProjectileAoeOverlapEvent>(ability, "OnAoeOverlap");
+            AddEffect<DamageEffect>(onAoeOverlap, "PulseDamage").baseDamage = 1;
 
             return ability;
         }
