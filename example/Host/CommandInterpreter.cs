@@ -408,12 +408,16 @@ namespace BeastBreaker.Example.Host
                 pointer.position = ScreenRect(rect).center;
             }
 
-            foreach (IPointerEnterHandler handler in hovered.GetComponents<IPointerEnterHandler>())
+            Enter(hovered, pointer);
+            return true;
+        }
+
+        private static void Enter(GameObject target, PointerEventData pointer)
+        {
+            foreach (IPointerEnterHandler handler in target.GetComponents<IPointerEnterHandler>())
             {
                 handler.OnPointerEnter(pointer);
             }
-
-            return true;
         }
 
         /// <summary>
@@ -423,23 +427,19 @@ namespace BeastBreaker.Example.Host
         /// </summary>
         private bool HoverLink(string label)
         {
-            TMP_Text text = scene?.canvas?.GetComponentsInChildren<TMP_Text>()
-                .FirstOrDefault(candidate => candidate.textInfo.linkInfo.Any(link => Matches(link.GetLinkText(), label)));
+            TMP_LinkInfo hoveredLink = (scene?.canvas?.GetComponentsInChildren<TMP_Text>() ?? new TMP_Text[0])
+                .SelectMany(candidate => candidate.textInfo.linkInfo).FirstOrDefault(link => Matches(link.GetLinkText(), label));
+            TMP_Text text = hoveredLink.textComponent;
             if (text == null)
             {
                 output.WriteLine($"  nothing that can be hovered shows '{label}'");
                 return false;
             }
 
-            TMP_LinkInfo hoveredLink = text.textInfo.linkInfo.First(link => Matches(link.GetLinkText(), label));
             TMP_CharacterInfo character = text.textInfo.characterInfo[hoveredLink.linkTextfirstCharacterIndex];
             Vector2 point = text.transform.TransformPoint((character.bottomLeft + character.topRight) / 2f);
             Input.SetMousePosition(point);
-            var pointer = new PointerEventData(EventSystem.current) { position = point };
-            foreach (IPointerEnterHandler handler in text.GetComponents<IPointerEnterHandler>())
-            {
-                handler.OnPointerEnter(pointer);
-            }
+            Enter(text.gameObject, new PointerEventData(EventSystem.current) { position = point });
 
             output.WriteLine(string.Format(CultureInfo.InvariantCulture, "  (mouse at {0:0}, {1:0})", point.x, point.y));
             return true;
