@@ -111,6 +111,9 @@ namespace BeastBreaker.UI {
         selectedIndex = GetNextButtonIndex(1);
         if (selectedIndex < 0) {
           Debug.LogError("ButtonList has no valid options!", this);
+          selectedIndex = 0;
+          LoseFocus(fireEvent);
+          return;
         }
 
         firstFrame = true;
@@ -257,18 +260,21 @@ namespace BeastBreaker.UI {
         else { newIndex = 0; }
       }
 
+      int tries = 0;
       while (!buttons[newIndex].gameObject.activeInHierarchy
              || !buttons[newIndex].interactable) {
         newIndex += dir;
 
         if (dir < 0 && newIndex < 0) {
           if (!wrapSelection) { return selectedIndex; }
-          return buttons.Count - 1;
+          newIndex = buttons.Count - 1;
         }
         else if (dir > 0 && newIndex >= buttons.Count) {
           if (!wrapSelection) { return selectedIndex; }
-          return 0;
+          newIndex = 0;
         }
+
+        if (++tries >= buttons.Count) { return selectedIndex; }
       }
 
       return newIndex;

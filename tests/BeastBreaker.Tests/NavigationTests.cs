@@ -68,6 +68,12 @@ namespace BeastBreaker.Tests
             Assert.Equal(1, list.selectedIndex);
             Press(list, 3);
             Assert.False(list.isFocused);
+
+            // Past either end the wrap skips the hidden first and the disabled last button: only the middle one is left.
+            list.buttons[0].gameObject.SetActive(false);
+            ((Button)list.buttons[2]).interactable = false;
+            Focus(list);
+            Assert.Equal(new[] { 1, 1 }, Press(list, 9, 6));
         }
 
         [Theory]
@@ -82,6 +88,16 @@ namespace BeastBreaker.Tests
             Focus(list);
 
             Assert.Equal(new[] { 3, 3, 0, 0 }, Press(list, 7, 7, 8, 8));
+
+            // With no button to choose the list does not take the focus; it does again once one can be chosen.
+            Press(list, 3);
+            ((Button)list.buttons[0]).interactable = false;
+            ((Button)list.buttons[3]).interactable = false;
+            Focus(list);
+            Assert.False(list.isFocused);
+            ((Button)list.buttons[3]).interactable = true;
+            Focus(list);
+            Assert.Equal(3, list.selectedIndex);
         }
 
         [Theory]

@@ -87,6 +87,9 @@ namespace BeastBreaker.UI {
 				selectedIndex = GetNextButtonIndex(1);
 				if (selectedIndex < 0) {
 					Debug.LogError("ButtonList has no valid options!", this);
+					selectedIndex = 0;
+					LoseFocus(fireEvent);
+					return;
 				}
 				firstFrame = true;
 				SelectButton(selectIndex == -1 ? selectedIndex : selectIndex, true, fireEvent);
@@ -224,20 +227,21 @@ namespace BeastBreaker.UI {
 				if (!wrapSelection) { return selectedIndex; }
 				nextIndex = 0;
 			}
-			while (true) {
+			for (var tries = 0; tries < buttons.Count; tries++) {
 				if (buttons[nextIndex].gameObject.activeInHierarchy && buttons[nextIndex].interactable) {
 					return nextIndex;
 				}
 				nextIndex += dir;
 				if (dir < 0 && nextIndex < 0) {
 					if (!wrapSelection) { return selectedIndex; }
-					return buttons.Count - 1;
+					nextIndex = buttons.Count - 1;
 				}
 				else if (dir > 0 && nextIndex >= buttons.Count ) {
 					if (!wrapSelection) { return selectedIndex; }
-					return 0;
+					nextIndex = 0;
 				}
 			}
+			return selectedIndex;
 		}
 
 		void SelectButton( int index, bool forceSelection = false, bool fireEvent = true ) {
