@@ -428,7 +428,7 @@ namespace BeastBreaker.Example.Host
         private bool HoverLink(string label)
         {
             TMP_LinkInfo hoveredLink = (scene?.canvas?.GetComponentsInChildren<TMP_Text>() ?? new TMP_Text[0])
-                .SelectMany(candidate => candidate.textInfo.linkInfo).FirstOrDefault(link => Matches(link.GetLinkText(), label));
+                .SelectMany(candidate => candidate.textInfo.linkInfo.Take(candidate.textInfo.linkCount)).FirstOrDefault(link => Matches(link.GetLinkText(), label));
             TMP_Text text = hoveredLink.textComponent;
             if (text == null)
             {

@@ -59,6 +59,11 @@ namespace BeastBreaker.UI {
 
       while (i != -1 && safety < 25) {
         int j = text.IndexOf('|', i + 1) - (i + 1);
+        if (j < 0) {
+          Debug.LogError("Trying to display link without a closing '|': " + text);
+          return text;
+        }
+
         string lx = text.Substring(i + 1, j);
 
         int k = lx.IndexOf(':');
