@@ -26,10 +26,15 @@ namespace BeastBreaker.Tests
                 name => Assert.False(Part(play, name).entity.isAlive));
             Assert.True(Part(play, "Back Scale 1").entity.isAlive);
             Assert.True(play.beast.isAlive);
+            BeastBone legBone = ((BeastCore)Part(play, "Leg Core")).bone;
+            Assert.False(legBone.isAlive);
 
-            // The leg core regrows; the body core's bone takes its linked leg bone down with it.
+            // The leg core regrows; the body core's bone takes its linked leg bone down with it, even when the
+            // leg bone lists the body bone back.
             play.Do("press 14");
             Assert.True(Part(play, "Leg Core").entity.isAlive);
+            Assert.True(legBone.isAlive);
+            legBone.linkedBones.Add(((BeastCore)Part(play, "Body Core")).bone);
             UseTool(play, "Kill Beast Tile", "clickat 0 80");
 
             Assert.False(Part(play, "Leg Core").entity.isAlive);

@@ -20,6 +20,8 @@ namespace BeastBreaker.Beasts
 
         public void Die(DeathRecord record)
         {
+            if (didDie) return;
+            didDie = true;
             var beast = GetComponentInParent<Beast>();
             
             //kill entities
@@ -54,6 +56,7 @@ namespace BeastBreaker.Beasts
         
         public void Regenerate()
         {
+            didDie = false;
             var beast = GetComponentInParent<Beast>();
             
             //restore scales
