@@ -42,6 +42,9 @@ namespace BeastBreaker.Tests
                 generator.enableHex = pattern == "Hex";
                 generator.enableCircles = pattern == "Circles";
                 generator.enablePenroseP3 = pattern == "PenroseP3";
+                // PenroseP3 turned so that its first corner can't take the thin rhombus (picked first at seed 1) alone
+                generator.angle = pattern == "PenroseP3" ? 10f : 0f;
+                UnityEngine.Random.InitState(1);
 
                 generator.ShowPreview();
 

@@ -404,7 +404,7 @@ namespace BeastBreaker.Beasts.ScalePattern
 				var line = corner.pendingLine1;
 				var shuffledOptions = optionsList.ShuffleList();
 				var newShape = AddShape(line, shuffledOptions[0]);
-				if (newShape == null)
+				if (newShape == null && shuffledOptions.Count > 1)
 				{
 					newShape = AddShape(line, shuffledOptions[1]);
 				}
