@@ -131,10 +131,14 @@ public class TileAdjacencyMatrix : MonoBehaviour, ISerializationCallbackReceiver
 
 			for (int j = adjacencySerializationIndex; j < adjacencySerializationIndex + numTileAdjacencies; j++) {
 				GameObject adjacency = serializedAdjacencyValues[j];
-				tileAjacencies.Add(adjacency);
+				if (adjacency != null) {
+					tileAjacencies.Add(adjacency);
+				}
 			}
 
-			adjacencies.Add(tile, tileAjacencies);
+			if (tile != null) {
+				adjacencies.Add(tile, tileAjacencies);
+			}
 			adjacencySerializationIndex += numTileAdjacencies;
 		}
 
