@@ -122,6 +122,10 @@ namespace BeastBreaker.Tests
             Assert.All(around, tile => Assert.Same(play.beast, tile.GetComponentInParent<Beast>()));
             Assert.True(play.beast.tileAdjacencyMatrix.AreTilesAdjacent(TileOf("Toe Scale"), TileOf("Leg Core")));
             Assert.False(play.beast.tileAdjacencyMatrix.AreTilesAdjacent(TileOf("Toe Scale"), TileOf("Body Core")));
+
+            bool flashed = false; // a flash with no fade time is over at once
+            TileOf("Body Core").Flash(Color.white, 0f).Then(() => flashed = true);
+            Assert.True(flashed);
         }
 
         private static ScalePatternGenerator Generator(string name)

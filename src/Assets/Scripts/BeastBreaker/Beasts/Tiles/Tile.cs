@@ -162,8 +162,8 @@ public class Tile : VoBehaviour {
       }
       matBlock.SetColor(AddColor, flashColor);
       ApplyMaterialBlock();
-      StartCoroutine(FlashCo(flashColor, fadeTime, endAlpha));
       flashPromise = new Promise();
+      StartCoroutine(FlashCo(flashColor, fadeTime, endAlpha));
       return flashPromise;
    }
    IEnumerator FlashCo(Color flashColor, float fadeTime, float endAlpha) {
