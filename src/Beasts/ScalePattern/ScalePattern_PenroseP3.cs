@@ -517,7 +517,7 @@ namespace BeastBreaker.Beasts.ScalePattern
 				retryCount++;
 			} while (retry && retryCount < 50);
 
-			if (retryCount >= 50)
+			if (retry)
 			{
 				shapes.Clear();
 				Debug.LogError("Too many failures");

@@ -73,7 +73,7 @@ namespace BeastBreaker
                 safety++;
             } while (wasMoved && safety < 100);
 
-            if (safety >= 100)
+            if (wasMoved)
             {
                 Debug.LogWarning("PackingCircle safety triggered!", this);
             }

@@ -97,7 +97,7 @@ namespace BeastBreaker.Beasts.Brains
 			triggerTile.triggerEvent					= TriggerEventType.CustomCallback;
 			triggerTile.callback						= async () =>
 			{
-				await callback?.Invoke();
+				await (callback?.Invoke() ?? Task.CompletedTask);
 				await part.beast.PlayTriggeredAnimation();
 				Physics2D.SyncTransforms();
 				await FightManager.I.avatar.LeaveOverlap();
@@ -125,6 +125,7 @@ namespace BeastBreaker.Beasts.Brains
 			if (area == null)
 			{
 				Debug.LogError("BrainHelpers.IsAvatarInArea: No area has been assigned!");
+				return false;
 			}
 			return area.ContainsPoint(FightManager.I.avatar.transform.position);
 		}

@@ -52,12 +52,12 @@ namespace BeastBreaker.Beasts.Brains
 		{
 		}
 
-		protected override void OnPreSetup()
+		protected override async void OnPreSetup()
 		{
 			foreach (var croaker in croakers)
 			{
 				croaker.gameObject.SetActive(attackState == AttackState.Croak);
-				croaker.Resurrect(0);
+				await croaker.Resurrect(0);
 			}
 		}
 

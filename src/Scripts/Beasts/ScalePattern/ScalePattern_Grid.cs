@@ -38,7 +38,7 @@ namespace BeastBreaker.Beasts.ScalePattern
             Vector2 startOrigin = localOrigin;
             if (!generator.gridAlignToCorner)
             {
-                startOrigin -= (forwards * width * 0.5f) -
+                startOrigin -= (forwards * width * 0.5f) +
                                (right * height * 0.5f);
             }
             
