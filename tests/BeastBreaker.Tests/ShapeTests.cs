@@ -42,6 +42,9 @@ namespace BeastBreaker.Tests
                 generator.enableHex = pattern == "Hex";
                 generator.enableCircles = pattern == "Circles";
                 generator.enablePenroseP3 = pattern == "PenroseP3";
+                // PenroseP3 turned so that its first corner can't take the thin rhombus (picked first at seed 1) alone
+                generator.angle = pattern == "PenroseP3" ? 10f : 0f;
+                UnityEngine.Random.InitState(1);
 
                 generator.ShowPreview();
 
@@ -119,6 +122,10 @@ namespace BeastBreaker.Tests
             Assert.All(around, tile => Assert.Same(play.beast, tile.GetComponentInParent<Beast>()));
             Assert.True(play.beast.tileAdjacencyMatrix.AreTilesAdjacent(TileOf("Toe Scale"), TileOf("Leg Core")));
             Assert.False(play.beast.tileAdjacencyMatrix.AreTilesAdjacent(TileOf("Toe Scale"), TileOf("Body Core")));
+
+            bool flashed = false; // a flash with no fade time is over at once
+            TileOf("Body Core").Flash(Color.white, 0f).Then(() => flashed = true);
+            Assert.True(flashed);
         }
 
         private static ScalePatternGenerator Generator(string name)
