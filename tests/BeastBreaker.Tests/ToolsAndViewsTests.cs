@@ -148,10 +148,12 @@ namespace BeastBreaker.Tests
             var play = Play.Fight(WeaponType.Bow).Do("key BackQuote", "click Move Avatar", "clickat -400 -700", "click Move Avatar", "press 10", "aim 270");
             var bow = BattleScene.current.bow;
             var views = BattleScene.current.fightViewController;
+            UnityEngine.Object.Instantiate(views.gameObject); // a second controller: it goes, and the first stays I
             var aim = UnityEngine.Object.FindObjectOfType<AimView>();
             Assert.True(aim.arrow.activeSelf);
             Assert.StartsWith("+", aim.remainingField.text);
             play.Do("aim 135");
+            Assert.Same(views, FightViewController.I);
             Assert.False(aim.arrow.activeSelf);
             Assert.Equal("", aim.remainingField.text);
 
@@ -191,6 +193,9 @@ namespace BeastBreaker.Tests
             var shown = BattleScene.current.canvas.GetComponentInChildren<DamageZoneDetailView>();
             Assert.Equal("Acid Zone", shown.title.text);
             Assert.Matches("deals <color=#\\w+>2</color> damage", shown.description.textField.text);
+            var zones = BattleScene.current.canvas.GetComponentsInChildren<DamageZoneValueView>();
+            zones.First(zone => zone.name == "AcidZone").SetValue(zones.First(zone => zone.name == "StickyZone").value);
+            Assert.Equal("Sticky Zone", shown.title.text);
             play.Do("aim 0");
             Assert.True(shown == null);
         }

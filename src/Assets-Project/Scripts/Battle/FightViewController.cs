@@ -29,6 +29,7 @@ namespace BeastBreaker.UI {
     private void Awake() {
       if (I != null) {
         Destroy(gameObject);
+        return;
       }
 
       I = this;

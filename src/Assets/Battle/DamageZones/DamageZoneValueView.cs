@@ -30,6 +30,10 @@ namespace BeastBreaker.DamageZones
         void OnDestroy()
         {
             ClearValue();
+            if (popup != null)
+            {
+                Destroy(popup.gameObject);
+            }
         }
 
         public void SetValue(DamageZoneValue value)
@@ -50,6 +54,11 @@ namespace BeastBreaker.DamageZones
             magnitudeView.gameObject.SetActive(value.def.hasMagnitude);
 
             name = value.def.name;
+
+            if (popup != null)
+            {
+                popup.SetValue(value);
+            }
         }
 
         public void ClearValue()
