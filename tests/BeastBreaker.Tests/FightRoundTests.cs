@@ -37,8 +37,13 @@ namespace BeastBreaker.Tests
         [Fact]
         public void RoundsRunUntilEveryVitalDiesThenTheStatsShowAndTheWinSceneLoads()
         {
-            var play = Play.Fight(WeaponType.Sword).Do("press 14");
+            // No example part answers its turn: here the Toe Scale's turn end spawns an entity as the team's turn runs.
+            var play = Play.Fight(WeaponType.Sword);
+            play.beast.GetComponentsInChildren<Entity>().First(part => part.name == "Toe Scale").onTurnEnd +=
+                () => new GameObject("Spawned").AddComponent<Entity>();
+            play.Do("press 14");
             Assert.Equal(1, play.fight.fullTurnCount);
+            Assert.DoesNotContain("Exception", play.log);
 
             // The frog's leg core, then its body core.
             play.Do("key BackQuote", "click Kill Beast Tile", "clickat 0 -330");
@@ -84,6 +89,7 @@ namespace BeastBreaker.Tests
             Assert.Equal(5, shot.stepsMoved);
             Assert.Empty(shot.movePath.impacts);
             Assert.InRange(Vector3.Distance(start, play.avatar.transform.position), 495f, 505f);
+            Assert.InRange(play.avatar.GetComponent<BeastBreaker.Player.AvatarView>().root1.localScale.x, 0.2f, 1.8f);
 
             play.Do("aim 42", "fire");
             var bounce = shot.movePath.impacts.First(impact => impact.isBounce);

@@ -149,6 +149,7 @@ namespace BeastBreaker
                 catch (System.Exception e)
                 {
                     Debug.LogException(e);
+                    break;
                 }
             }
 

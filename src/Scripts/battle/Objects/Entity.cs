@@ -184,7 +184,7 @@ namespace BeastBreaker
 
         public static async Task StartTurnForTeam(EntityTeam team)
         {
-            var entities = from e in allEntities where e.team == team select e;
+            var entities = (from e in allEntities where e.team == team select e).ToList();
 
             foreach (Entity entity in entities)
             {
@@ -194,7 +194,7 @@ namespace BeastBreaker
 
         public static async Task EndTurnForTeam(EntityTeam team)
         {
-            var entities = from e in allEntities where e.team == team select e;
+            var entities = (from e in allEntities where e.team == team select e).ToList();
 
             foreach (Entity entity in entities)
             {

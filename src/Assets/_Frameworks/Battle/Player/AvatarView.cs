@@ -79,7 +79,7 @@ namespace BeastBreaker.Player
             stretchVel += moveDist * 0.01f * stretchMod;
             stretch += stretchVel * Time.deltaTime;
             stretch = Mathf.Clamp(stretch, -stretchMax, stretchMax);
-            stretchVel -= stretchSpring * stretch + stretchVel * stretchDamp;
+            stretchVel -= (stretchSpring * stretch + stretchVel * stretchDamp) * Time.deltaTime;
             root1.localScale = new Vector3(1 + stretch, 1 - stretch, 1);
             if (avatar.isLeavingOverlap && avatar.leaveOverlapDir != Vector2.zero)
             {
