@@ -52,6 +52,7 @@ namespace BeastBreaker.Tests
 
             play.Do("hover Splinters");
             Assert.Equal(2, Popups().Length);
+            Assert.Equal("Splinters", Popups()[1].title.text);
             play.Do("hover Launch");
             Assert.Single(Popups());
             Assert.Contains("Warning: Hovered over link with unknown data type: StatusEffects/Launch", play.log);
@@ -116,6 +117,10 @@ namespace BeastBreaker.Tests
             Assert.Equal(5, play.avatar.charge.amount);
             Assert.Equal(10, bash.chargeCost.amount);
             Assert.DoesNotContain("Concentration 1", Shown());
+
+            // The spent Vigor adds nothing to the next turn's slash: Back Scale 6 loses only the slash's 1.
+            Debug(play, Move("500 -15")).Do("press 10", "aim 180", "fire");
+            Assert.Equal(2, Part(play, "Back Scale 6").entity.health.amount);
         }
 
         [Fact]

@@ -62,6 +62,10 @@ namespace BeastBreaker.Example
                 doesBounce = true
             };
             AddCondition<ProjectileTag>(split).tag = "Arrow";
+            // The ability that the description's |P:Splinters| link names, at that address, for the nested popup.
+            EngineHost.RegisterAsset("PlayerAbilities/Splinters", NewAbility<BowAbility>("Bow", "Splinters",
+                AbilityMovementType.Projectile, 0, 3, new Color(0.45f, 0.75f, 0.35f), "",
+                "Two splinters fly 3 steps, 40 degrees apart, hitting what they reach as the arrow does.").gameObject);
             AddCondition<ImpactScaleCondition>(split);
             BounceCountCondition firstBounce = AddCondition<BounceCountCondition>(split);
             firstBounce.comparison = CompareOp.LessOrEqual;

@@ -1,5 +1,6 @@
 // Stand-in for Unity Addressables' AsyncOperationHandle (Unity package, not available here): the handle of an
-// operation that has already completed (the asset table answers at once); its Task is completed.
+// operation that has already completed (the asset table answers at once); its Task is completed and WaitForCompletion
+// returns its result.
 using System;
 using System.Threading.Tasks;
 
@@ -25,5 +26,7 @@ namespace UnityEngine.ResourceManagement.AsyncOperations
         public AsyncOperationStatus Status { get; }
 
         public Task<TObject> Task => System.Threading.Tasks.Task.FromResult(Result);
+
+        public TObject WaitForCompletion() => Result;
     }
 }

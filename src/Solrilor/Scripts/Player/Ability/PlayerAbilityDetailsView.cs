@@ -1,6 +1,7 @@
 using BeastBreaker.UI;
 using TMPro;
 using UnityEngine;
+using UnityEngine.AddressableAssets;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Vo;
@@ -120,6 +121,7 @@ namespace BeastBreaker.Player.Ability
             if (linkId.Contains("PlayerAbilities"))
             {
                 var popup = Instantiate(abilityPopupPrefab);
+                popup.SetAbility(Addressables.LoadAssetAsync<PlayerAbility>(linkId).WaitForCompletion());
                 activePopup = popup.hoverPopup;
             }
             else

@@ -8,6 +8,8 @@ namespace BeastBreaker.Player.StatusEffects
 {
     public class VigorStatus : StatusEffect
     {
+        PlayerAbility ability;
+
         protected override void StartListeners()
         {
             avatar.onAbilityStart += OnAvatarAbilityStart;
@@ -18,10 +20,15 @@ namespace BeastBreaker.Player.StatusEffects
         {
             avatar.onAbilityStart -= OnAvatarAbilityStart;
             avatar.onAbilityEnd -= OnAvatarAbilityEnd;
+            if (ability != null)
+            {
+                ability.onDealtDamage -= OnDealtDamage;
+            }
         }
 
         async Task OnAvatarAbilityStart(PlayerAbility ability)
         {
+            this.ability = ability;
             ability.onDealtDamage += OnDealtDamage;
         }
 
@@ -36,7 +43,7 @@ namespace BeastBreaker.Player.StatusEffects
             {
                 if (entity.health > 1)
                 {
-                    entity.Damage(1, projectile.entity, impact);
+                    await entity.Damage(1, projectile.entity, impact);
                     value.Lose(1);
                     if (value.isEmpty)
                     {
