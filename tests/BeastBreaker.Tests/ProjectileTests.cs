@@ -60,6 +60,15 @@ namespace BeastBreaker.Tests
             var last = Assert.Single(spawns);
             Assert.True(last.done);
             Assert.Equal(path.end, (Vector2)last.at);
+
+            // Arcane Bolt's blast on the brow barrier: the blast looks only at the beast's parts that its mask names.
+            var bolt = Play.Fight(WeaponType.Spellbook).Do("key BackQuote", "click Move Avatar", "clickat 0 750", "key BackQuote");
+            var reported = new List<Entity>();
+            Projectile shot = bolt.Do("press 10").avatar.loadedProjectiles.Single();
+            shot.onAoeOverlap += (moving, entities) => reported.AddRange(entities);
+            bolt.Do("aim 270", "fire");
+            Assert.True(Assert.Single(shot.movePath.impacts).hitEntities.Single().isBeastBarrier);
+            Assert.Empty(reported);
         }
 
         // The brow is a line from x -170 to 170 at y 480; a slash moves 5 steps of 100.

@@ -45,8 +45,7 @@ namespace BeastBreaker.Example
             collector.pickupMask = 1 << PickupLayer;
 
             // No collider: nothing in the game reads one on the avatar (its moves are circle casts of the projectile's
-            // radius), and the player's own areas of effect would hurt it, since AreaOfEffect's contact filter does
-            // not apply its layer mask (useLayerMask is never set) and the stand-in has no trigger colliders.
+            // radius).
 
             Animator animator = root.AddComponent<Animator>();
             animator.runtimeAnimatorController = BuildAvatarController();

@@ -74,7 +74,7 @@ namespace BeastBreaker
         {
             Physics2D.SyncTransforms();
 
-            ContactFilter2D contactFilter = new ContactFilter2D() { layerMask = layerMask };
+            ContactFilter2D contactFilter = new ContactFilter2D() { layerMask = layerMask, useLayerMask = true };
             Collider2D[] results = new Collider2D[32];
             int resultsCount = Physics2D.OverlapCollider(collider, contactFilter, results);
 
