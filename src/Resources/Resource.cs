@@ -114,7 +114,7 @@ namespace BeastBreaker.Resources
             max = newMax;
             if (hasMax && !canGoPastMax)
             {
-                target = Math.Min(target, max);
+                target = Math.Min(target, Math.Max(start, max));
             }
 
             amount = Math.Max(0, target);

@@ -24,6 +24,11 @@ namespace BeastBreaker.Tests
             var pastMax = new Resource(2, 3, true);
             pastMax.Gain(5);
             Assert.Equal(7, pastMax.amount);
+
+            var actions = new Resource(2, 2);
+            actions.SetAmount(3); // an extra action stays when the max is set again
+            actions.SetMax(2, ResourceMaxBehaviour.GainCurrent);
+            Assert.Equal(3, actions.amount);
         }
 
         [Fact]
