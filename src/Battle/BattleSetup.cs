@@ -92,7 +92,7 @@ namespace BeastBreaker.Battle
             {
                 Resource charge = FightManager.I.avatar.charge;
                 charge.canGoPastMax = true;
-                charge.Gain(Mathf.FloorToInt(charge.amount + charge.max * 0.2f));
+                charge.Gain(Mathf.FloorToInt(charge.max * 0.2f));
                 charge.canGoPastMax = false;
             }
         }

@@ -64,7 +64,7 @@ namespace BeastBreaker.Records
                 return $"({projectile.name} -> No hits)";
             }
         
-            return $"({projectile.name} -> hit {hitEntities[0].name}";
+            return $"({projectile.name} -> hit {hitEntities[0].name})";
         }
     }
 }

@@ -75,7 +75,7 @@ namespace BeastBreaker
 
                 if (currDist <= dist)
                 {
-                    float t = Mathf.Clamp01(currDist / dist);
+                    float t = dist > 0f ? Mathf.Clamp01(currDist / dist) : 1f;
                     dir = (impact.pos - currentPos).normalized;
                     return Vector2.Lerp(currentPos, impact.pos, t);
                 }
@@ -87,7 +87,7 @@ namespace BeastBreaker
             float finalDist = (end - currentPos).magnitude;
             if (currDist <= finalDist)
             {
-                float t = Mathf.Clamp01(currDist / finalDist);
+                float t = finalDist > 0f ? Mathf.Clamp01(currDist / finalDist) : 1f;
                 dir = (end - currentPos).normalized;
                 return Vector2.Lerp(currentPos, end, t);
             }

@@ -101,6 +101,9 @@ namespace BeastBreaker.Rendering {
       altMesh.colors = newColors;
       altMesh.UploadMeshData(markNoLongerReadable: true);
 
+      if (meshRenderer.additionalVertexStreams != null) {
+        DestroyImmediate(meshRenderer.additionalVertexStreams);
+      }
       meshRenderer.additionalVertexStreams = altMesh;
 
       if (!Application.isPlaying) {

@@ -230,7 +230,7 @@ namespace BeastBreaker
             var lastHitEntities = new List<Entity>();
             await onStartMove.Invoke();
             
-            var speedUp = GameSettings.I.secondsPerSecond + timeFactor;
+            var speedUp = GameSettings.I.secondsPerSecond * timeFactor;
             
             while (stepsRemaining > 0)
             {

@@ -10,7 +10,7 @@ namespace BeastBreaker.Player.Ability.Effects
     public class StickToPartEffect : PlayerAbilityEffect, IProjectileImpact
     {
         private void Attach(Projectile projectile, ImpactRecord impact) {
-            var hitTile = impact.hitEntities.SingleOrDefault(e => e.isAlive);
+            var hitTile = impact.hitEntities.FirstOrDefault(e => e.isAlive);
             
             if (hitTile != null)
             {
