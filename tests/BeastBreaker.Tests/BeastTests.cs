@@ -226,7 +226,7 @@ namespace BeastBreaker.Tests
         [Fact]
         public void AThrownDaggerAndTheShardsItDropsArePickedUpByTheMovingAvatar()
         {
-            var play = Play.Fight(WeaponType.Dagger);
+            var play = Play.Fight(WeaponType.Dagger, options => options.seed = 30); // the shards fall in the way back
             var daggers = play.avatar.weapon.playerAbilities.OfType<DaggerAbility>().First().count;
             UseTool(play, "Move Avatar", "clickat 700 175").Do("press 10", "aim 180", "fire");
             Assert.NotEmpty(Object.FindObjectsOfType<ShardPickup>());

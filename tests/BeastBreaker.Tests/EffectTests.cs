@@ -85,7 +85,7 @@ namespace BeastBreaker.Tests
             Fire(Set(sword, "Charge", 10), -650, 0, 11, 0); // Shield Bash at Snout Barrier
             Assert.Equal(1, sword.avatar.entity.block.amount);
 
-            var book = Fire(Set(Fight(WeaponType.Spellbook), "Health", 3), -1000, 800, 12, 90); // Mend
+            var book = Fire(Set(Spellbook(), "Health", 3), -1000, 800, 12, 90); // Mend
             Assert.Equal(4, book.avatar.entity.health.amount);
 
             var bow = Fight(WeaponType.Bow);
@@ -115,7 +115,7 @@ namespace BeastBreaker.Tests
             Assert.Equal(2, shots[1].Count(shot => shot.CompareTag("Splinter")));
             Assert.Equal(2, Hp(bow, "Back Scale 3"));
 
-            var book = Fire(Fight(WeaponType.Spellbook), -400, -15, 11, 180); // Blink bursts as it leaves
+            var book = Fire(Spellbook(), -400, -15, 11, 180); // Blink bursts as it leaves
             Assert.Equal(2, Hp(book, "Back Scale 4"));
             Fire(book, 0, -950, 12, 90); // Trigon: Toe Scale lies between the bolts
             Assert.Equal(0, Hp(book, "Toe Scale"));
@@ -142,7 +142,7 @@ namespace BeastBreaker.Tests
             Fire(shark, 560, 400, 11, 270); // Shield Bash at Core Tail
             Assert.Equal(2, shark.avatar.GetComponentInChildren<HardenedStatus>().value.amount);
 
-            var book = Fire(Fight(WeaponType.Spellbook), -1000, 800, 12, 90); // Mend
+            var book = Fire(Spellbook(), -1000, 800, 12, 90); // Mend
             Assert.Null(book.avatar.GetComponentInChildren<InvulnerableStatus>());
             Assert.Equal(2, book.avatar.GetComponentInChildren<VigorStatus>().value.amount);
             Fire(book, -1000, 800, 11, 90); // Blink
@@ -182,6 +182,12 @@ namespace BeastBreaker.Tests
         private static Play Fight(WeaponType weapon, string beast = "0")
         {
             return Play.Fight(weapon, options => options.beast = beast);
+        }
+
+        // The spellbook at seed 17, whose first spread is Mend and Focus (Blink then shuffles in Trigon and Meteor).
+        private static Play Spellbook()
+        {
+            return Play.Fight(WeaponType.Spellbook, options => options.seed = 17);
         }
 
         // Moves the avatar with the debug tool (after a select and cancel that refresh what is affordable), then fires.

@@ -34,8 +34,9 @@ namespace BeastBreaker.Tests
         [Fact]
         public void EachAoeBehaviourOfTheSpellsAndTheBombSpawnsItsAoeWhereItsRuleSays()
         {
-            var play = Play.Fight(WeaponType.Spellbook).Do("key BackQuote", "click Set Avatar Charge", "type 200",
-                "key BackQuote");
+            // Seed 17: the avatar starts at the left spawn point, and the first spread is Mend and Focus.
+            var play = Play.Fight(WeaponType.Spellbook, options => options.seed = 17)
+                .Do("key BackQuote", "click Set Avatar Charge", "type 200", "key BackQuote");
 
             var (_, spawns, riding) = Shot(play, "press 12", 90); // Mend's ward (Constant)
             Assert.Empty(spawns);

@@ -28,6 +28,7 @@ public class ArenaBackgroundSpriteView : MonoBehaviour
         Sprite sprite = GetComponent<SpriteRenderer>().sprite;
 
         resetY = -((sprite.bounds.size.y / 2) + resetMargin);
+        CancelInvoke(nameof(RandomizePosition));
         Invoke(nameof(RandomizePosition), sprite.bounds.size.y / scrollRate);
     }
 
