@@ -27,7 +27,8 @@ namespace BeastBreaker.Example.Host
         public static bool Run(TextWriter output, BattleSceneObjects scene, string argument)
         {
             string[] parts = argument.Split(' ', StringSplitOptions.RemoveEmptyEntries);
-            string effect = parts.Length == 2 ? descriptions.Keys.FirstOrDefault(key => key.Equals(parts[0], StringComparison.OrdinalIgnoreCase)) : null;
+            int magnitude = 0;
+            string effect = parts.Length == 2 && int.TryParse(parts[1], NumberStyles.Integer, CultureInfo.InvariantCulture, out magnitude) ? descriptions.Keys.FirstOrDefault(key => key.Equals(parts[0], StringComparison.OrdinalIgnoreCase)) : null;
             if (effect == null)
             {
                 output.WriteLine($"  zone needs an effect and a magnitude: zone <{string.Join("|", descriptions.Keys)}> <n>");
@@ -41,7 +42,6 @@ namespace BeastBreaker.Example.Host
                 return false;
             }
 
-            int magnitude = int.Parse(parts[1], CultureInfo.InvariantCulture);
             BeastAttack attack = beast.GetAllAttacks().FirstOrDefault(candidate => candidate.isActive) ?? beast.GetAllAttacks().First();
             var definition = ScriptableObject.CreateInstance<DamageZoneDefinition>();
             definition.name = effect + "Zone";

@@ -54,6 +54,19 @@ namespace BeastBreaker.Tests
             Assert.Equal(EndCondition.PLAYER_WIN, play.fight.endCondition);
             Assert.Contains("Stat Cores destroyed: 2", play.log);
             Assert.Equal("Win", SceneManager.GetActiveScene().name);
+
+            // A round that throws ends the fight loop: it is not restarted (a repeated failure spun forever).
+            var failing = Play.Fight(WeaponType.Sword);
+            bool thrown = false;
+            failing.fight.onRoundStart += () =>
+            {
+                if (thrown) return;
+                thrown = true;
+                throw new System.InvalidOperationException("round");
+            };
+            failing.Do("press 14", "press 14");
+            Assert.Contains("Phase: END", failing.log);
+            Assert.Equal(1, failing.fight.fullTurnCount);
         }
 
         [Fact]

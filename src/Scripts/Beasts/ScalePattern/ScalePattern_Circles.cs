@@ -40,6 +40,7 @@ namespace BeastBreaker.Beasts.ScalePattern
             HashSet<HashVector> unhandled = new HashSet<HashVector>();
             HashSet<HashVector> handled = new HashSet<HashVector>();
 
+            debugPoints.Clear();
             unhandled.Add(new HashVector(localOrigin, 1));
 
             float circleSize = radius * 2;
