@@ -8,19 +8,19 @@ namespace BeastBreaker.Player.Ability.Effects
     {
         public int healthGain = 1;
 
-        async Task Damage(Entity target)
+        async Task Heal(Entity target)
         {
             target.health.Gain(healthGain);
         }
 
         public async Task OnProjectileImpact(Projectile projectile, ImpactRecord impact, MovePath path)
         {
-            await Damage(ability.targetAvatar.entity);
+            await Heal(ability.targetAvatar.entity);
         }
 
         public async Task OnAbilityStart()
         {
-            await Damage(ability.targetAvatar.entity);
+            await Heal(ability.targetAvatar.entity);
         }
     }
 }
