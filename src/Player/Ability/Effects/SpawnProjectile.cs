@@ -13,9 +13,9 @@ namespace BeastBreaker.Player.Ability.Effects
 
         private async Task Spawn(Projectile projectile, Vector2 dir)
         {
-            var num = ability.SpawnProjectiles(projectileData, projectile.transform.position);
+            var spawnedCount = ability.SpawnProjectiles(projectileData, projectile.transform.position);
 
-            for (var i = ability.projectiles.Count - 1; i >= ability.projectiles.Count - num; i--)
+            for (var i = ability.projectiles.Count - 1; i >= ability.projectiles.Count - spawnedCount; i--)
             {
                 var p = ability.projectiles[i];
 
