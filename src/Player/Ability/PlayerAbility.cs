@@ -101,9 +101,9 @@ namespace BeastBreaker.Player.Ability
             switch (movementType)
             {
                 case AbilityMovementType.Player:
-                    return new Variable((int)projectileData.baseSteps + targetAvatar.haste.value, (int)projectileData.baseSteps);
+                    return new Variable(projectileData.baseSteps + targetAvatar.haste.value, projectileData.baseSteps);
                 case AbilityMovementType.Projectile:
-                    return new Variable((int)projectileData.baseSteps + targetAvatar.launch.value, (int)projectileData.baseSteps);
+                    return new Variable(projectileData.baseSteps + targetAvatar.launch.value, projectileData.baseSteps);
             }
             return new Variable(0, 0);
         }
@@ -162,7 +162,7 @@ namespace BeastBreaker.Player.Ability
             foreach (var ev in events)
             {
                 Variable variable = ev.GetVariable(variableName);
-                if (variable != (int)-1)
+                if (variable != -1)
                 {
                     return variable;
                 }

@@ -34,7 +34,7 @@ namespace BeastBreaker.Player.Ability.Effects
                     amount = this.buildupAmountFixed;
                     break;
                 case AmountMode.LevelRelative:
-                    amount = Mathf.FloorToInt((int)FightManager.I.beast.stats.level / this.buildupAmountRelative);
+                    amount = Mathf.FloorToInt(FightManager.I.beast.stats.level / this.buildupAmountRelative);
                     break;
             }
 
