@@ -17,7 +17,7 @@ namespace BeastBreaker.Player.Ability
         {
             base.Initialize(targetObject);
 
-            this.count = new Resource(this.baseCount, -1, false);
+            this.count = new Resource(this.baseCount, Resource.NoMax, false);
         }
 
         // OVERRIDES

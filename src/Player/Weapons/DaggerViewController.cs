@@ -28,7 +28,7 @@ namespace BeastBreaker.Player.Weapons
         public override async Task EquipTo(Avatar avatar)
         {
             // Set initial resource states.
-            chargePerTurnDisplay.SetResource(new Resource(chargePerTurn, -1, false));
+            chargePerTurnDisplay.SetResource(new Resource(chargePerTurn, Resource.NoMax, false));
             healthDisplay.SetResource(avatar.entity.health);
             blockDisplay.SetResource(avatar.entity.block);
             chargeDisplay.SetResource(avatar.charge);
