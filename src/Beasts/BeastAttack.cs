@@ -80,7 +80,7 @@ namespace BeastBreaker.Beasts
 
         void Reset()
         {
-            gameObject.layer = 9;
+            gameObject.layer = (int)GameLayer.DamageZone;
             GetComponent<TileShape>().mortarSize = 0f;
         }
 
