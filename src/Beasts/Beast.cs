@@ -365,10 +365,10 @@ namespace BeastBreaker.Beasts
             {
                 await buildup.Gain(amount);
 
-                Type conditionType1 = GetConditionComponentType(conditionType);
-                if (buildup.isAtMax && GetComponent(conditionType1) == null)
+                Type conditionComponentType = GetConditionComponentType(conditionType);
+                if (buildup.isAtMax && GetComponent(conditionComponentType) == null)
                 {
-                    var condition = gameObject.AddComponent(conditionType1) as BeastCondition;
+                    var condition = gameObject.AddComponent(conditionComponentType) as BeastCondition;
 
                     await onGainCondition?.Invoke(condition);
 
