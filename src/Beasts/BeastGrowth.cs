@@ -33,9 +33,9 @@ namespace BeastBreaker.Beasts
                 return;    
             }
         
-            var bones = beast.destroyedCores.PickRandom();
+            var core = beast.destroyedCores.PickRandom();
 
-            await beast.OnCoreRegenerate(bones);
+            await beast.OnCoreRegenerate(core);
         }
     }
 }
