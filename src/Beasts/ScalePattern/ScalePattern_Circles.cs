@@ -82,12 +82,12 @@ namespace BeastBreaker.Beasts.ScalePattern
             if (debugPoints == null)
                 return;
             
-            float a = 8;
+            float radius = 8;
             Gizmos.color = Color.yellow;
             foreach (var p in debugPoints)
             {
-                Gizmos.DrawWireSphere(transform.TransformPoint(p.vector), a);
-                a += 0.01f;
+                Gizmos.DrawWireSphere(transform.TransformPoint(p.vector), radius);
+                radius += 0.01f;
             }
         }
     }
