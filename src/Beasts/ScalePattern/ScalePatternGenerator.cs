@@ -186,14 +186,14 @@ namespace BeastBreaker.Beasts.ScalePattern
                 CreatePathMesh(shape.outerOutline, gObject.transform, "OuterScale", outerMaterial, 0);
                 
                 // Create Collider
-                List<Vector2> gridPoints = new List<Vector2>();
+                List<Vector2> colliderPoints = new List<Vector2>();
                 foreach (var point in shape.outerOutline)
                 {
-                    gridPoints.Add(point - (Vector2)gObject.transform.localPosition);
+                    colliderPoints.Add(point - (Vector2)gObject.transform.localPosition);
                 }
 
                 var scaleCollider = gObject.AddComponent<PolygonCollider2D>();
-                scaleCollider.SetPath(0, gridPoints.ToArray());
+                scaleCollider.SetPath(0, colliderPoints.ToArray());
                 
                 shapeCounter++;
             }
@@ -201,9 +201,9 @@ namespace BeastBreaker.Beasts.ScalePattern
 
         private void CreatePathMesh(List<Vector2> path, Transform parent, string name, Material material, float zOffset = 0)
         {
-            var outerScalePath = new GameObject(name);
-            outerScalePath.transform.SetParent(parent, false);
-            outerScalePath.transform.position += Vector3.forward * zOffset;
+            var pathObject = new GameObject(name);
+            pathObject.transform.SetParent(parent, false);
+            pathObject.transform.position += Vector3.forward * zOffset;
                 
             List<Vector2> meshPoints = new List<Vector2>();
             foreach (var point in path)
@@ -211,9 +211,9 @@ namespace BeastBreaker.Beasts.ScalePattern
                 meshPoints.Add(point - (Vector2)parent.localPosition);
             }
                 
-            outerScalePath.AddComponent<MeshFilter>();
-            var renderer = outerScalePath.AddComponent<MeshRenderer>();
-            var generator = outerScalePath.AddComponent<MeshGenerator>();
+            pathObject.AddComponent<MeshFilter>();
+            var renderer = pathObject.AddComponent<MeshRenderer>();
+            var generator = pathObject.AddComponent<MeshGenerator>();
             generator.outline = meshPoints;
             generator.Generate();
             renderer.sharedMaterial = material;
