@@ -22,7 +22,7 @@ namespace BeastBreaker.Beasts.ScalePattern
 		private List< Corner> pendingCorners = new List<Corner>();
 		private List<Vector2> outline;
 		private float sideScale;
-		private const int kIntScale = 10000;
+		private const int kMaxCornerSteps = 10000;
 
 		public enum SideId
 		{
@@ -480,7 +480,7 @@ namespace BeastBreaker.Beasts.ScalePattern
 				shapes.Add(initialShape);
 				var safety = 0;
 				retry = false;
-				while (pendingCorners.Count > 0 && safety < kIntScale)
+				while (pendingCorners.Count > 0 && safety < kMaxCornerSteps)
 				{
 					var corner = GetNextPendingCorner();
 					if (corner.hasLines)
@@ -508,7 +508,7 @@ namespace BeastBreaker.Beasts.ScalePattern
 					safety++;
 				}
 
-				if (safety >= kIntScale)
+				if (safety >= kMaxCornerSteps)
 				{
 					Debug.LogError("Infinite Loop");
 					break;
