@@ -43,18 +43,18 @@ namespace BeastBreaker {
 					}
 				}
 				if (targetEntity.GetComponent<BeastCore>() != null) {
-					if (gameObject.layer != 12) {
-						gameObject.layer = 12;
+					if (gameObject.layer != (int)GameLayer.BeastCore) {
+						gameObject.layer = (int)GameLayer.BeastCore;
 					}
 				}
 				else if (targetEntity.GetComponent<BeastScale>() != null) {
-					if (gameObject.layer != 13) {
-						gameObject.layer = 13;
+					if (gameObject.layer != (int)GameLayer.BeastScale) {
+						gameObject.layer = (int)GameLayer.BeastScale;
 					}
 				}
 				else if (targetEntity.GetComponent<BeastBarrier>() != null) {
-					if (gameObject.layer != 10) {
-						gameObject.layer = 10;
+					if (gameObject.layer != (int)GameLayer.BeastBarrier) {
+						gameObject.layer = (int)GameLayer.BeastBarrier;
 					}
 				}
 			}

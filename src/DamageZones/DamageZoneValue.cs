@@ -8,7 +8,7 @@ namespace BeastBreaker.DamageZones
     public class DamageZoneValue
     {
         public DamageZoneDefinition def;
-        public Resources.Resource magnitude = new Resources.Resource(0, -1);
+        public Resources.Resource magnitude = new Resources.Resource(0, Resources.Resource.NoMax);
         public int startingMagnitude;
         
         public string GetDescriptionString()
