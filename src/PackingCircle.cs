@@ -13,14 +13,14 @@ namespace BeastBreaker
         
         public Vector2 GetPushedCircleCenter(Vector2 otherCenter, float otherRadius)
         {
-            float totalRadius = (radius + otherRadius) * (radius + otherRadius);
-            if ((center - otherCenter).sqrMagnitude >= totalRadius)
+            float totalRadiusSqrd = (radius + otherRadius) * (radius + otherRadius);
+            if ((center - otherCenter).sqrMagnitude >= totalRadiusSqrd)
             {
                 return otherCenter;
             }
 
             float angle = VoHelp2D.GetAngle((otherCenter - center));
-            return center + VoHelp2D.GetVector(angle, Mathf.Sqrt(totalRadius));
+            return center + VoHelp2D.GetVector(angle, Mathf.Sqrt(totalRadiusSqrd));
         }
 
         public Vector3 GetValidPosition(Transform baseTransform, List<PackingCircle> otherCircles)

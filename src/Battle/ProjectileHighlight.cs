@@ -28,7 +28,7 @@ namespace BeastBreaker.Battle
         }
 
 
-        private void OnProjectileEndMove(Projectile projectile, MovePath arg)
+        private void OnProjectileEndMove(Projectile projectile, MovePath path)
         {
             gameObject.SetActive(true);
         }

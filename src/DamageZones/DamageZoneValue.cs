@@ -13,8 +13,8 @@ namespace BeastBreaker.DamageZones
         
         public string GetDescriptionString()
         {
-            var str = VoHelp.ColorToHex(VisualSettings.I.varNegativeColor);
-            return def.description.Replace("[magnitude]", $"<color=#{str}>{magnitude.amount}</color>");
+            var colorHex = VoHelp.ColorToHex(VisualSettings.I.varNegativeColor);
+            return def.description.Replace("[magnitude]", $"<color=#{colorHex}>{magnitude.amount}</color>");
         }
     }
 }

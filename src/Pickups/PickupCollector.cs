@@ -43,7 +43,7 @@ namespace BeastBreaker.Pickups
             enabled = true;
         }
         
-        void OnProjectileEndMove(Projectile projectile, MovePath arg)
+        void OnProjectileEndMove(Projectile projectile, MovePath path)
         {
             enabled = false;
         }
