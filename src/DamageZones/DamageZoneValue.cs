@@ -8,13 +8,13 @@ namespace BeastBreaker.DamageZones
     public class DamageZoneValue
     {
         public DamageZoneDefinition def;
-        public Resources.Resource magnitude = new Resources.Resource(0, -1);
+        public Resources.Resource magnitude = new Resources.Resource(0, Resources.Resource.NoMax);
         public int startingMagnitude;
         
         public string GetDescriptionString()
         {
-            var str = VoHelp.ColorToHex(VisualSettings.I.varNegativeColor);
-            return def.description.Replace("[magnitude]", $"<color=#{str}>{magnitude.amount}</color>");
+            var colorHex = VoHelp.ColorToHex(VisualSettings.I.varNegativeColor);
+            return def.description.Replace("[magnitude]", $"<color=#{colorHex}>{magnitude.amount}</color>");
         }
     }
 }
