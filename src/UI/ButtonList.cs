@@ -290,31 +290,31 @@ namespace BeastBreaker.UI {
 					for (int j = 0; j < buttons.Count; j++) {
 						if (i != j && buttons[j].gameObject.activeInHierarchy) {
 							var targetPos = buttons[j].transform.position;
-							var delta = targetPos.x - pos.x;
-							var deltaX = Mathf.Abs(delta);
+							var deltaX = targetPos.x - pos.x;
+							var deltaXabs = Mathf.Abs(deltaX);
 							var deltaY = targetPos.y - pos.y;
 							var deltaYabs = Mathf.Abs(deltaY);
-							if (deltaX == 0 && deltaYabs == 0) {
+							if (deltaXabs == 0 && deltaYabs == 0) {
 								Debug.LogError("Trying to build grid with overlapping buttons: " + buttons[i].name + " / " + buttons[j].name);
 							}
-							if (targetPos.x > pos.x && map.right.IsCloser(delta, deltaYabs)) {
-								map.right.dist = delta;
+							if (targetPos.x > pos.x && map.right.IsCloser(deltaX, deltaYabs)) {
+								map.right.dist = deltaX;
 								map.right.delta = deltaYabs;
 								map.right.index = j;
 							}
-							else if (targetPos.x < pos.x && map.left.IsCloser(-delta, deltaYabs)) {
-								map.left.dist = -delta;
+							else if (targetPos.x < pos.x && map.left.IsCloser(-deltaX, deltaYabs)) {
+								map.left.dist = -deltaX;
 								map.left.delta = deltaYabs;
 								map.left.index = j;
 							}
-							if (targetPos.y > pos.y && map.up.IsCloser(deltaY, deltaX)) {
+							if (targetPos.y > pos.y && map.up.IsCloser(deltaY, deltaXabs)) {
 								map.up.dist = deltaY;
-								map.up.delta = deltaX;
+								map.up.delta = deltaXabs;
 								map.up.index = j;
 							}
-							else if (targetPos.y < pos.y && map.down.IsCloser(-deltaY, deltaX)) {
+							else if (targetPos.y < pos.y && map.down.IsCloser(-deltaY, deltaXabs)) {
 								map.down.dist = -deltaY;
-								map.down.delta = deltaX;
+								map.down.delta = deltaXabs;
 								map.down.index = j;
 							}
 						}

@@ -33,9 +33,9 @@ namespace BeastBreaker.DebugTools.Tools
                 viewController.ShowValuePopup().Then(async value =>
                     {
                         var handle = Addressables.InstantiateAsync($"Assets/Battle/PlayerStatusEffects/{choices[choice]}.prefab", null, false, true);
-                        var essence = (await handle.Task).GetComponent<StatusEffect>();
+                        var statusEffect = (await handle.Task).GetComponent<StatusEffect>();
 
-                        FightManager.I.avatar.AddStatusEffect(essence, value);
+                        FightManager.I.avatar.AddStatusEffect(statusEffect, value);
                     }
                 );
             });
