@@ -143,31 +143,31 @@ namespace BeastBreaker.UI {
 				}
 				return;
 			}
-			var p = Rewired.ReInput.players.GetPlayer(0);
+			var player = Rewired.ReInput.players.GetPlayer(0);
 			if (axis == Axis.Grid) {
 				if(buttons.Count != gridMap.Count ) {
 					Debug.LogError("Grid Map was not rebuilt when button list changed!");
 				}
 				
-				if(p.GetButtonRepeating(7)) {
+				if(player.GetButtonRepeating(7)) {
 					var map = gridMap[selectedIndex];
 					if(map.right.index != -1 ) {
 						SelectButton(map.right.index);
 					}
 				}
-				else if(p.GetButtonRepeating(8)) {
+				else if(player.GetButtonRepeating(8)) {
 					var map = gridMap[selectedIndex];
 					if(map.left.index != -1 ) {
 						SelectButton(map.left.index);
 					}
 				}
-				if(p.GetButtonRepeating(6)) { 
+				if(player.GetButtonRepeating(6)) { 
 					var map = gridMap[selectedIndex];
 					if(map.up.index != -1 ) {
 						SelectButton(map.up.index);
 					}
 				}
-				else if(p.GetButtonRepeating(9)) {
+				else if(player.GetButtonRepeating(9)) {
 					var map = gridMap[selectedIndex];
 					if(map.down.index != -1 ) {
 						SelectButton(map.down.index);
@@ -177,23 +177,23 @@ namespace BeastBreaker.UI {
 			else {
 				var upInput = axis == Axis.Horizontal ? 7 : 9;
 				var downInput = axis == Axis.Horizontal ? 8 : 6;
-				if (p.GetButtonRepeating(upInput)) {
+				if (player.GetButtonRepeating(upInput)) {
 					SelectButton(GetNextButtonIndex(1));
 				}
-				else if (p.GetButtonRepeating(downInput)) {
+				else if (player.GetButtonRepeating(downInput)) {
 					SelectButton(GetNextButtonIndex(-1));
 				}
 			}
 
 			if (autoClick) {
-				if (p.GetButtonDown(2)) {
+				if (player.GetButtonDown(2)) {
 					ClickSelectedButton();
 					// LoseFocus fired as an onclick method
 					return;
 				}
 			}
 			if (canManuallyLoseFocus) {
-				if (p.GetButtonDown(3)) {
+				if (player.GetButtonDown(3)) {
 					LoseFocus(fireEvent: true);
 				}
 			}

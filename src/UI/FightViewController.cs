@@ -102,9 +102,9 @@ namespace BeastBreaker.UI {
 
       while (t < flashTime) {
         t += Time.deltaTime;
-        float a = VoHelp.SmoothOut(Mathf.Clamp01(t / flashTime));
+        float progress = VoHelp.SmoothOut(Mathf.Clamp01(t / flashTime));
 
-        damageFlashGroup.alpha = 1 - a;
+        damageFlashGroup.alpha = 1 - progress;
 
         yield return null;
         if (id != flashId) { yield break; }

@@ -64,19 +64,19 @@ namespace BeastBreaker.UI {
           return text;
         }
 
-        string lx = text.Substring(i + 1, j);
+        string link = text.Substring(i + 1, j);
 
-        int k = lx.IndexOf(':');
+        int k = link.IndexOf(':');
         if (k == -1) {
           Debug.LogError(
-            "Trying to display link without proper address tag: " + lx
+            "Trying to display link without proper address tag: " + link
           );
 
           return text;
         }
 
-        string tag = lx.Substring(0, k);
-        string label = lx.Substring(k + 1);
+        string tag = link.Substring(0, k);
+        string label = link.Substring(k + 1);
 
         string targetAddress = "";
 
@@ -91,7 +91,7 @@ namespace BeastBreaker.UI {
             targetAddress = "SpawnEffects/" + label;
             break;
           default:
-            Debug.LogWarning("Unrecognized link tag! " + lx);
+            Debug.LogWarning("Unrecognized link tag! " + link);
             targetAddress = "";
             break;
         }

@@ -169,32 +169,32 @@ namespace BeastBreaker.UI {
         }
 
         if (input.GetButtonRepeating(7)) {
-          NavigationMap g0 = gridMap[selectedIndex];
+          NavigationMap map = gridMap[selectedIndex];
 
-          if (g0.right.index != -1) {
-            SelectButton(g0.right.index, false);
+          if (map.right.index != -1) {
+            SelectButton(map.right.index, false);
           }
         }
         else if (input.GetButtonRepeating(8)) {
-          NavigationMap g0 = gridMap[selectedIndex];
+          NavigationMap map = gridMap[selectedIndex];
 
-          if (g0.left.index != -1) {
-            SelectButton(g0.left.index, false);
+          if (map.left.index != -1) {
+            SelectButton(map.left.index, false);
           }
         }
 
         if (input.GetButtonRepeating(6)) {
-          NavigationMap g0 = gridMap[selectedIndex];
+          NavigationMap map = gridMap[selectedIndex];
 
-          if (g0.up.index != -1) {
-            SelectButton(g0.up.index, false);
+          if (map.up.index != -1) {
+            SelectButton(map.up.index, false);
           }
         }
         else if (input.GetButtonRepeating(9)) {
-          NavigationMap g0 = gridMap[selectedIndex];
+          NavigationMap map = gridMap[selectedIndex];
 
-          if (g0.down.index != -1) {
-            SelectButton(g0.down.index, false);
+          if (map.down.index != -1) {
+            SelectButton(map.down.index, false);
           }
         }
       }
