@@ -260,31 +260,31 @@ namespace BeastBreaker.Example.Host
                 return;
             }
 
-            output.WriteLine($"  Fight: turn {fightManager.fullTurnCount + 1}, flee {R(fightManager.flee)}, end {fightManager.endCondition}");
+            output.WriteLine($"  Fight: turn {fightManager.fullTurnCount + 1}, flee {Amount(fightManager.flee)}, end {fightManager.endCondition}");
 
             Avatar avatar = fightManager.avatar;
             var line = new StringBuilder();
             line.Append($"  Avatar at {Point(avatar.transform.position)}: ");
-            line.Append($"health {R(avatar.entity.health)}, block {R(avatar.entity.block)}, charge {R(avatar.charge)}, ");
-            line.Append($"actions {R(avatar.actions)}, ammo {R(avatar.ammo)}, speed {R(avatar.projectile.speed)}, ");
+            line.Append($"health {Amount(avatar.entity.health)}, block {Amount(avatar.entity.block)}, charge {Amount(avatar.charge)}, ");
+            line.Append($"actions {Amount(avatar.actions)}, ammo {Amount(avatar.ammo)}, speed {Amount(avatar.projectile.speed)}, ");
             line.Append($"essence {(avatar.essence != null ? avatar.essence.displayName : "none")}, phase {avatar.phase}");
             output.WriteLine(line.ToString());
 
             foreach (StatusEffect statusEffect in avatar.GetComponentsInChildren<StatusEffect>())
             {
-                output.WriteLine($"    status effect {statusEffect.GetType().Name} '{statusEffect.displayName}': {R(statusEffect.value)}");
+                output.WriteLine($"    status effect {statusEffect.GetType().Name} '{statusEffect.displayName}': {Amount(statusEffect.value)}");
             }
 
             foreach (Consumable consumable in avatar.GetComponentsInChildren<Consumable>())
             {
-                output.WriteLine($"    consumable {(consumable.data != null ? consumable.data.name : consumable.name)}: uses {R(consumable.uses)}");
+                output.WriteLine($"    consumable {(consumable.data != null ? consumable.data.name : consumable.name)}: uses {Amount(consumable.uses)}");
             }
 
             if (avatar.weapon != null && avatar.weapon.playerAbilities != null)
             {
                 foreach (PlayerAbility ability in avatar.weapon.playerAbilities)
                 {
-                    output.WriteLine($"    ability {ability.displayName} ({ability.GetType().Name}): cost {R(ability.chargeCost)}, steps {OneLine(ability.GetSteps().GetDisplayString())}");
+                    output.WriteLine($"    ability {ability.displayName} ({ability.GetType().Name}): cost {Amount(ability.chargeCost)}, steps {OneLine(ability.GetSteps().GetDisplayString())}");
                 }
             }
 
@@ -294,13 +294,13 @@ namespace BeastBreaker.Example.Host
                 return;
             }
 
-            output.WriteLine($"  Beast {beast.displayName} ({beast.state}): vitals {beast.vitals.Count(v => v != null && v.isAlive)}/{beast.vitals.Count} alive; strength {R(beast.stats.strength)}, defense {R(beast.stats.defense)}, aggro {R(beast.stats.aggro)}");
+            output.WriteLine($"  Beast {beast.displayName} ({beast.state}): vitals {beast.vitals.Count(v => v != null && v.isAlive)}/{beast.vitals.Count} alive; strength {Amount(beast.stats.strength)}, defense {Amount(beast.stats.defense)}, aggro {Amount(beast.stats.aggro)}");
             foreach (var conditionType in System.Enum.GetValues(typeof(BeastBreaker.Beasts.Conditions.BeastConditionType)).Cast<BeastBreaker.Beasts.Conditions.BeastConditionType>())
             {
                 Resource buildup = beast.GetConditionBuildup(conditionType);
                 if (buildup != null)
                 {
-                    output.WriteLine($"    condition {conditionType}: {R(buildup)}");
+                    output.WriteLine($"    condition {conditionType}: {Amount(buildup)}");
                 }
             }
 
@@ -311,11 +311,11 @@ namespace BeastBreaker.Example.Host
                     continue;
                 }
 
-                output.WriteLine($"    {part.GetType().Name} '{part.name}' at {Point(part.transform.position)}: health {R(part.entity.health)}, block {R(part.entity.block)}");
+                output.WriteLine($"    {part.GetType().Name} '{part.name}' at {Point(part.transform.position)}: health {Amount(part.entity.health)}, block {Amount(part.entity.block)}");
             }
         }
 
-        private static string R(Resource resource)
+        private static string Amount(Resource resource)
         {
             if (resource == null)
             {
