@@ -1,4 +1,4 @@
-// The example host (it plays the part of a damage zone system, which is not in this commit): `zone <effect>
+// The example host (it plays the part of a damage zone system): `zone <effect>
 // <magnitude>` lays a zone with that effect over the beast's current attack, shows its value in the zones view, and
 // calls the zone definition's hooks as a zone system would: the attack's trigger, then each entity that the zone
 // holds entering it, stopping in it and leaving it.
