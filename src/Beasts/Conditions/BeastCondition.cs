@@ -20,7 +20,7 @@ public abstract class BeastCondition : MonoBehaviour
     private void Awake()
     {
         beast = GetComponent<Beast>();
-        duration = new Resource(2, -1);
+        duration = new Resource(2, Resource.NoMax);
 
         beast.onEndTurn += TickDownDuration;
         StartEvents();
