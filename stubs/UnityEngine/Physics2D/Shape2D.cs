@@ -352,13 +352,13 @@ namespace UnityEngine
             // The centre lies on the outline: use the segment's perpendicular, away from the inside
             // (for an edge chain, against the direction of travel).
             var e = segB[segment] - segA[segment];
-            var length2 = e.Length;
-            if (length2 == 0)
+            var edgeLength = e.Length;
+            if (edgeLength == 0)
             {
                 normal = FallbackNormal(d);
                 return;
             }
-            normal = new V(-e.y / length2, e.x / length2);
+            normal = new V(-e.y / edgeLength, e.x / edgeLength);
             if (closed)
             {
                 var probe = 1e-6 * (1 + Math.Max(Math.Abs(point.x), Math.Abs(point.y)));
